@@ -68,7 +68,7 @@ public class BasicEnemy : EnemyClass
 
     public override void Move()
     {
-        
+        MoveBehaviours();
     }
 
     public override void CheckPause(bool pause)

@@ -182,11 +182,10 @@ public class BossEnd : EnemyClass
     {
         for (int i = 0; i < EnemyManager.instance.curEnemiesInGame.Count; i++)
         {
-            // Reading .gameObject on an entry whose object is already destroyed throws before the
-            // null check that follows it.
-            if (EnemyManager.instance.curEnemiesInGame[i].gameObject)
+            // The entry is checked first, as reading .gameObject on a destroyed one throws.
+            if (EnemyManager.instance.curEnemiesInGame[i])
             {
-                if (EnemyManager.instance.curEnemiesInGame[i])
+                if (EnemyManager.instance.curEnemiesInGame[i].gameObject)
                 {
                     EnemyGhostBullet enemyBullet =
                         EnemyManager.instance.curEnemiesInGame[i].gameObject.GetComponent<EnemyGhostBullet>();

@@ -90,7 +90,7 @@ public class BossEndCircle : EnemyClass
 
 	public override void Move()
 	{
-
+		MoveBehaviours();
 	}
 
 	public override void CheckPause(bool pause)

@@ -214,7 +214,7 @@ public class CodeTile : MonoBehaviour
             return;
 
         isCode = false;
-        spriteRenderer.sprite = SpawnManager.instance.blockTiles[UnityEngine.Random.Range(0, SpawnManager.instance.blockTiles.Length - 1)];
+        spriteRenderer.sprite = SpawnManager.instance.blockTiles[UnityEngine.Random.Range(0, SpawnManager.instance.blockTiles.Length)];
         spriteRenderer.color = ColorManager.instance.playerColor;
         colorType = ColorType.White;
         GetComponent<Rigidbody2D>().isKinematic = true;
@@ -313,9 +313,9 @@ public class CodeTile : MonoBehaviour
 
         foreach (CodeTile c in neighborBlocks)
         {
-            // A destroyed neighbour stops the spread to the rest of the list.
+            // A destroyed neighbour is skipped.
             if (c == null)
-                return;
+                continue;
 
             c.HitAsBlock(damage, id, delay + 0.1f, false);
         }

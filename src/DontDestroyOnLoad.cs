@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Attached to objects meant to survive scene changes; as shown, Awake does nothing.
+/// Attached to objects meant to survive scene changes.
 /// </summary>
 public class DontDestroyOnLoad : MonoBehaviour
 {
     void Awake()
     {
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -73,6 +73,15 @@ public abstract class EnemyClass : MonoBehaviour
 	public abstract void HitByShield(bool inShield);
 
 	/// <summary>
+	/// Hands this enemy's transform to every movement behaviour on it or its children.
+	/// </summary>
+	public void MoveBehaviours()
+	{
+		foreach (MovementBehaviourClass m in GetComponentsInChildren<MovementBehaviourClass>())
+			m.Move(transform);
+	}
+
+	/// <summary>
 	/// Shifts the given path to be relative to the enemy, instead of the origin
 	/// </summary>
 	/// <param name="wps"> The waypoints to be shifted </param>

@@ -88,6 +88,7 @@ public class EnemyRotator : EnemyClass
 
     public override void Move()
     {
+        MoveBehaviours();
     }
 
     public override void CheckPause(bool pause)

@@ -46,12 +46,13 @@ public class LayoutListClass : MonoBehaviour
 
         LayoutClass nextLayout;
 
-        // The first slot counts as spawned too, but curLayout still advances, so ListOfLayouts[0]
-        // gets skipped on that pass.
+        // The first slot counts as spawned too; curLayout stays at 0, so the body starts with
+        // ListOfLayouts[0].
         if (curLayout == 0 && first != null && !doneFirst)
         {
-            nextLayout = first;
             doneFirst = true;
+            layoutsSpawned++;
+            return first;
         }
         else if (layoutsSpawned >= numberOfLayoutsToSpawn && last != null && !doneLast)
         {

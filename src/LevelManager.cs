@@ -72,9 +72,7 @@ public class LevelManager : MonoBehaviour
     {
         if (gameConfig.gamePaused) return;
 
-        // Scaling by timeScale on top of deltaTime makes slow motion count twice, so at a
-        // timeScale of 0.5, t advances at a quarter of real time.
-        t += Time.deltaTime * Time.timeScale;
+        t += Time.deltaTime;
         MovePlayerDeathwall();
     }
 
@@ -149,12 +147,12 @@ public class LevelManager : MonoBehaviour
         {
             if (endless)
             {
-                // Endless mode wraps back to the first list. curListNr is left at 0 here, so the
-                // next call loads list 1.
+                // Endless mode wraps back to the first list, so the next call loads list 1.
                 curListNr = 0;
                 Destroy(curList);
                 curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity) as LayoutListClass;
                 curList.transform.SetParent(listGroup);
+                curListNr++;
                 return;
             }
 
@@ -165,10 +163,7 @@ public class LevelManager : MonoBehaviour
 
     public PowerupClass GetWeaponPowerup()
     {
-        // The index is incremented before it is read, so right after a shuffle, entry 0 is
-        // skipped. The first call returns entry 1.
-        curWeaponPowerup++;
-
+        // Every entry is handed out once, then the order is shuffled for the next round.
         if (curWeaponPowerup >= weaponsPowerupOrder.Count)
         {
             ShufflePowerups();
@@ -176,7 +171,7 @@ public class LevelManager : MonoBehaviour
 
         }
 
-        return weaponsPowerupOrder[curWeaponPowerup];
+        return weaponsPowerupOrder[curWeaponPowerup++];
     }
 
     void ShufflePowerups()

@@ -12,12 +12,11 @@ public class LivingDot : MonoBehaviour
     }
 
     void DoAnimate(){
-            // Random.Range with ints excludes its maximum, so the offset is -1 or 0 and the dot
-            // never moves in the positive direction.
+            // Random.Range with ints excludes its maximum, so the offset is -1, 0 or 1.
             if (Random.Range(0f, 1f) < 0.5f)
-                transform.DOMoveX(Mathf.RoundToInt(Random.Range(-1, 1)), 1f).SetEase(Ease.InOutCubic).SetDelay(Random.Range(0, 10)).SetRelative(true).SetDelay(Random.Range(0, 10)).OnComplete(DoAnimate);
+                transform.DOMoveX(Mathf.RoundToInt(Random.Range(-1, 2)), 1f).SetEase(Ease.InOutCubic).SetDelay(Random.Range(0, 10)).SetRelative(true).SetDelay(Random.Range(0, 10)).OnComplete(DoAnimate);
             else
-                transform.DOMoveY(Mathf.RoundToInt(Random.Range(-1, 1)), 1f).SetEase(Ease.InOutCubic).SetDelay(Random.Range(0, 10)).SetRelative(true).SetDelay(Random.Range(0, 10)).OnComplete(DoAnimate);
+                transform.DOMoveY(Mathf.RoundToInt(Random.Range(-1, 2)), 1f).SetEase(Ease.InOutCubic).SetDelay(Random.Range(0, 10)).SetRelative(true).SetDelay(Random.Range(0, 10)).OnComplete(DoAnimate);
 
     }
 }

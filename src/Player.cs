@@ -216,7 +216,7 @@ public class Player : MonoBehaviour
 
             if (code.colorType != 0)
             {
-                code.DeleteAsCode();
+                code.StartCoroutine(code.DeleteAsCode());
             }
         }
         
@@ -229,7 +229,7 @@ public class Player : MonoBehaviour
 
         if(!code.isCode)
         {
-            code.DeleteAsCode();
+            code.StartCoroutine(code.DeleteAsCode());
             GetHit();
             HitEffects();
         }

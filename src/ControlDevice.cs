@@ -1,0 +1,10 @@
+/// <summary>
+/// The input the player steers with.
+/// </summary>
+public enum ControlDevice
+{
+    Mouse,
+    Touch,
+    Keyboard,
+    Gamepad
+}
