@@ -295,14 +295,14 @@ public static class Scenes
         follow.followTime = 0.8f;
         var arrowWander = Enemy<BasicEnemy>("Arrow wander", 3, 10, enemyBullet);
         Make("Wander", arrowWander.transform).AddComponent<RandomMovement>();
+        Make("Rotate", arrowWander.transform).AddComponent<RotateMovement>().speed = 90;
         var blocker = Enemy<EnemyBlocker>("Blocker", 10, 20, enemyBullet);
         var torret = Enemy<EnemyTorret>("Torret", 5, 15, enemyBullet);
-        Box(Make("Armor", torret.transform, 0, 1.2f, 0, "hitable"), 2.5f, 0.5f);
+        Box(Make("Armor", torret.transform, 0, -1.2f, 0, "hitable"), 2.5f, 0.5f);
         var ice = Enemy<EnemyIce>("Ice", 4, 15, enemyBullet);
         var ghost = Enemy<EnemyGhost>("Ghost", 3, 25, enemyBullet);
         ghost.outlines = new SpriteRenderer[0];
         var rotator = Enemy<EnemyRotator>("Rotator", 6, 20, enemyBullet);
-        Make("Rotate", rotator.transform).AddComponent<RotateMovement>().speed = 90;
         var arrowBoss = Enemy<BossArrow>("Arrow boss", 20, 100, arrowBullet);
         arrowBoss.bossNumber = 0;
         var endBoss = Enemy<BossEnd>("End boss", 30, 200, ghostBullet);
@@ -410,7 +410,7 @@ public static class Scenes
         Spawner(bodyB, EnemyType.Ghost1, 0, 12, 1, 1, new Vector3(0, 0), new Vector3(0, -6), new Vector3(-6, -6));
         Spawner(bodyB, EnemyType.Rotator, -6, 16, 2, 1);
         Spawner(bodyB, EnemyType.Arrow2, 6, 18, 0, 1, new Vector3(0, 0), new Vector3(0, -10));
-        Spawner(bodyB, EnemyType.Arrow3, -8, 19, 0, 1, new Vector3(0, 0), new Vector3(0, -8));
+        Spawner(bodyB, EnemyType.Arrow3, -8, 19, 0, 1);
         PowerupSpawner(bodyB, -3, 8, false, 0);
 
         var bossLayout = Layout("Arrow boss", true);
@@ -521,7 +521,7 @@ public static class Scenes
     {
         var go = Make("Player", group, 0, 0, 0, "player");
         Draw(go);
-        Body(go);
+        Body(go, false);
         var player = go.AddComponent<Player>();
         var controls = go.AddComponent<PlayerControls>();
         controls.speed = 600;

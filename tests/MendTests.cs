@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The mends M1..M11 of the first commit's files (GAPS.md) and the list rules they sit in, each through the scene's
+/// own objects and the scripts' public members.
+/// </summary>
+public class MendTests
+{
+    static Player PlayerOf() => GameConfig.instance.player;
+
+    /// <summary>The code tiles laid out by the level chunk itself (not those of a code segment).</summary>
+    static CodeTile[] LayoutTiles() => Object.FindObjectsOfType<CodeTile>()
+        .Where(t => t.transform.parent.GetComponent<NormalLayout>() != null).ToArray();
+
+    static CodeTile TileAt(float x, float y) => LayoutTiles()
+        .First(t => t.transform.parent.name.StartsWith("Intro") && t.transform.localPosition == new Vector3(x, y, 0));
+
+    [Fact]
+    public void M1_RedTileTouchingPlayerIsDeletedAsCode()
+    {
+        Play.Game();
+        Player player = PlayerOf();
+        CodeTile first = TileAt(0, 4), second = TileAt(2, 5);
+        Play.Until(() => first.active && second.active, 5);
+
+        // Through the player's hit collider: GetHitByCode starts the tile's deletion (the hit's own
+        // explosion then removes the tile at once).
+        first.TurnToRed();
+        first.transform.position = player.transform.position;
+        Play.Frames(2);
+        Assert.False(first.active);
+
+        // While the player is invincible only the body collision acts: it deletes the red tile as code,
+        // which scores 1. Red tiles are kinematic, as is the scene's player, so this tile is made dynamic.
+        Play.Seconds(1);
+        float score = GameConfig.instance.score;
+        second.TurnToRed();
+        second.rb.isKinematic = false;
+        second.transform.position = player.transform.position;
+        Play.Until(() => second == null, 3);
+        Assert.Equal(score + 1, GameConfig.instance.score);
+    }
+
+    [Fact]
+    public void M2_MovementBehavioursMoveTheirEnemies()
+    {
+        Play.Game();
+        GlobalConfig.instance.cheat = true; // stray shots must not end the run and pause the enemies
+        LevelManager lm = LevelManager.instance;
+        // The chunks with the follower arrow (Arrow2), the spinning arrow (Arrow3) and the end boss, spawned as
+        // LevelManager.SpawnLayout does; the first placed so that the arrow's spawner is on screen.
+        LayoutClass body = Object.Instantiate(lm.listOfLists[0].ListOfLayouts[1], GameConfig.instance.Mover.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
+        body.OnSpawn();
+        LayoutClass end = Object.Instantiate(lm.listOfLists[1].ListOfLayouts[0], GameConfig.instance.layoutSpawnPos.position, Quaternion.identity);
+        end.OnSpawn();
+        EnemyClass Spawned(LayoutClass l, EnemyType type) => l.GetComponentsInChildren<EnemySpawner>().First(s => s.enemyToSpawn == type).EnemySpawned[0];
+        EnemyClass follower = Spawned(body, EnemyType.Arrow2), spinner = Spawned(body, EnemyType.Arrow3);
+        Transform ring = Spawned(end, EnemyType.Endboss).GetComponentsInChildren<BossEndCircle>().Single().transform;
+        Assert.NotNull(follower.GetComponentInChildren<FollowMovement>());
+        Assert.NotNull(spinner.GetComponentInChildren<RotateMovement>());
+        Assert.NotNull(ring.GetComponentInChildren<SmoothFollowBossPosMovement>());
+        float gap = Mathf.Abs(follower.transform.position.x - PlayerOf().transform.position.x);
+        float ringGap = ring.localPosition.magnitude;
+
+        Play.Frames(120);
+        Assert.True(follower.active);
+        Assert.True(Mathf.Abs(follower.transform.position.x - PlayerOf().transform.position.x) < gap / 4, "the follower did not follow the player");
+        Assert.True(ring.localPosition.magnitude < ringGap / 4, "the ring did not follow its boss");
+        // 90 degrees a second for about 2 s.
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(0, spinner.transform.localEulerAngles.z)) > 90, "the spinner did not turn");
+    }
+
+    [Fact]
+    public void M3_DontDestroyOnLoadKeepsItsObjectAcrossSceneLoad()
+    {
+        Play.Desktop();
+        var keeper = new GameObject("Keeper");
+        keeper.AddComponent<DontDestroyOnLoad>();
+        GlobalConfig before = GlobalConfig.instance;
+        SceneManager.LoadScene(0);
+        Play.Frames(1);
+        Assert.False(before); // the scene was really rebuilt
+        Assert.True(keeper);
+        Assert.Contains(keeper.GetComponent<DontDestroyOnLoad>(), Object.FindObjectsOfType<DontDestroyOnLoad>());
+    }
+
+    [Fact]
+    public void M4_DeathWallFollowsItsCurveInScaledTime()
+    {
+        Play.Game();
+        GlobalConfig.instance.cheat = true; // a hit would end the slow motion
+        LevelManager lm = LevelManager.instance;
+        float y0 = lm.playerDeathwall.localPosition.y;
+        GameConfig.instance.SetTimeScale(0.5f, 0.5f);
+        Play.Seconds(2); // 1 s of scaled time
+        // The scene's curve is linear, so 1 s more on it adds curve(1) - curve(0).
+        float expected = y0 + lm.deathwallCurve.Evaluate(1) - lm.deathwallCurve.Evaluate(0);
+        Assert.Equal(expected, lm.playerDeathwall.localPosition.y, 3);
+    }
+
+    [Fact]
+    public void M5_M6_EndlessListsWrapInOrderAndEveryPowerupComesOnceARound()
+    {
+        Play.Game(endless: true);
+        LevelManager lm = LevelManager.instance;
+
+        // M6: the intro's weapon spawner took the first pickup; a round hands out the shuffled order, each
+        // entry once, and the next round all of them again.
+        int Nr(PowerupClass p) => ((WeaponPowerup)p).weaponNr;
+        List<int> order = lm.weaponsPowerupOrder.Select(Nr).ToList();
+        var handed = new List<int> { Object.FindObjectsOfType<WeaponPowerup>().Single().weaponNr };
+        for (int i = 1; i < 2 * order.Count; i++) handed.Add(Nr(lm.GetWeaponPowerup()));
+        Assert.Equal(order, handed.Take(order.Count));
+        Assert.Equal(order.OrderBy(n => n), handed.Skip(order.Count).OrderBy(n => n));
+
+        // M5: list 0 is playing; the next lists are 1, 0, 1, 0, 1.
+        int ListNr() => lm.listOfLists.FindIndex(l => l.Loop == lm.curList.Loop);
+        Assert.Equal(0, ListNr());
+        var lists = new List<int>();
+        for (int i = 0; i < 5; i++)
+        {
+            lm.GetNextList();
+            lists.Add(ListNr());
+        }
+        Assert.Equal(new[] { 1, 0, 1, 0, 1 }, lists);
+        Assert.False(GameConfig.instance.gamePaused);
+    }
+
+    [Fact]
+    public void M7_ListHandsOutFirstBodyFromEntry0LastThenNullAndNormalRunEndsWhenListsRunOut()
+    {
+        Play.Game();
+        LevelManager lm = LevelManager.instance;
+        LayoutListClass prefab = lm.listOfLists[0];
+        LayoutListClass list = Object.Instantiate(prefab);
+        // numberOfLayoutsToSpawn counts the first chunk; the last comes on top of it.
+        var got = new List<LayoutClass>();
+        for (int i = 0; i < prefab.numberOfLayoutsToSpawn + 2; i++) got.Add(list.GetLayout());
+        var expected = new List<LayoutClass> { prefab.first };
+        expected.AddRange(prefab.ListOfLayouts.Take(prefab.numberOfLayoutsToSpawn - 1));
+        expected.Add(prefab.last);
+        expected.Add(null);
+        Assert.Equal(expected, got);
+
+        // Normal mode: list 0 is playing; after list 1 the lists run out and the run ends through PlayerDied.
+        lm.GetNextList();
+        Assert.False(GameConfig.instance.gamePaused);
+        lm.GetNextList();
+        Play.Seconds(1);
+        ScoreMenu menu = GameConfig.instance.curGUI.scoreMenu;
+        Assert.True(GameConfig.instance.gamePaused);
+        Assert.True(menu.gameObject.activeInHierarchy);
+        Assert.True(menu.RestartButton.activeSelf);
+        Assert.False(menu.FinishedText.activeSelf);
+    }
+
+    [Fact]
+    public void M8_BlockTilesAndWhiteTilesUseEveryBlockSprite()
+    {
+        Play.Game();
+        Sprite lastSprite = SpawnManager.instance.blockTiles.Last();
+        BlockTile block = Object.FindObjectsOfType<BlockTile>().First();
+        for (int i = 0; i < 30; i++) Object.Instantiate(block.gameObject);
+        Play.Frames(1);
+        Assert.Contains(lastSprite, Object.FindObjectsOfType<BlockTile>().Select(b => b.GetComponent<SpriteRenderer>().sprite));
+
+        CodeTile tile = LayoutTiles().First();
+        var seen = new HashSet<Sprite>();
+        for (int i = 0; i < 30; i++)
+        {
+            tile.TurnToWhite();
+            seen.Add(tile.spriteRenderer.sprite);
+        }
+        Assert.Contains(lastSprite, seen);
+    }
+
+    [Fact]
+    public void M9_LivingDotsStepEitherWay()
+    {
+        Play.Game();
+        LivingDot dot = Object.FindObjectsOfType<LivingDot>().First();
+        var dots = new List<(Transform t, Vector3 start)>();
+        for (int i = 0; i < 20; i++)
+        {
+            Transform t = Object.Instantiate(dot.gameObject).transform;
+            dots.Add((t, t.position));
+        }
+        Play.Until(() => dots.Any(d => d.t.position.x > d.start.x + 0.5f || d.t.position.y > d.start.y + 0.5f), 15);
+    }
+
+    [Fact]
+    public void M10_WhiteBlockNextToDestroyedOneStillBreaks()
+    {
+        Play.Game();
+        CodeTile tile = TileAt(0, 4), neighbour = TileAt(1, 4);
+        // Both white before they reach the screen, where each gathers its white neighbours.
+        tile.TurnToWhite();
+        neighbour.TurnToWhite();
+        Play.Until(() => tile.active && neighbour.active, 5);
+        Assert.Contains(neighbour, tile.neighborBlocks);
+
+        neighbour.Delete();
+        Play.Frames(1);
+        tile.GetHit(tile.hp, 1, 0, true);
+        Assert.False(tile.active);
+        Play.Until(() => tile == null, 2);
+    }
+
+    [Fact]
+    public void M11_EndBossDeathWithDestroyedEnemyInListEndsTheGame()
+    {
+        Play.Game();
+        LevelManager lm = LevelManager.instance;
+        // The end boss chunk of list 1 spawns the boss and its two circles, as LevelManager.SpawnLayout does.
+        LayoutClass layout = Object.Instantiate(lm.listOfLists[1].ListOfLayouts[0], GameConfig.instance.layoutSpawnPos.position, Quaternion.identity);
+        layout.OnSpawn();
+        List<EnemyClass> spawned = layout.GetComponentInChildren<EnemySpawner>().EnemySpawned;
+        BossEnd boss = spawned.OfType<BossEnd>().Single();
+        EnemyClass circle = spawned.OfType<BossEndCircle>().First();
+        Object.Destroy(circle.gameObject);
+        Play.Frames(1);
+        Assert.Contains(circle, EnemyManager.instance.curEnemiesInGame);
+
+        boss.Die();
+        Play.Seconds(1.5f);
+        ScoreMenu menu = GameConfig.instance.curGUI.scoreMenu;
+        Assert.True(GameConfig.instance.gamePaused);
+        Assert.True(menu.gameObject.activeInHierarchy);
+        Assert.True(menu.FinishedText.activeSelf);
+        Assert.False(menu.RestartButton.activeSelf);
+    }
+}
