@@ -248,27 +248,28 @@ public static class Scenes
         // The Mover carries the camera, the GUI, the borders and the trigger zones upward.
         var mover = Make("Mover", module);
         Body(mover);
-        var camGo = Make("Game camera", mover.transform, 0, 0, -10, "MainCamera");
+        // The camera sees y -11 to 21 around the Mover; the ship's borders span y -10 to 20.
+        var camGo = Make("Game camera", mover.transform, 0, 5, -10, "MainCamera");
         var cam = camGo.AddComponent<Camera>();
-        cam.orthographicSize = 10;
+        cam.orthographicSize = 16;
         var gui = BuildGUI(camGo.transform, gc);
-        Zone("Screen area", mover.transform, "screenArea", 0, 36, 20);
-        Zone("Game area", mover.transform, "gameArea", 15, 36, 20);
-        Zone("Middle area", mover.transform, "middleArea", 0, 36, 2);
-        Zone("Lower area", mover.transform, "lowerArea", -7, 36, 2);
-        Zone("Layout deleter", mover.transform, "layoutDeleter", -12.5f, 40, 1);
-        Zone("Bullet deleter", mover.transform, "bulletDeleter", -12.5f, 40, 1);
-        Zone("Background spawn", mover.transform, "layoutBGSpawn", 0, 40, 1);
-        Zone("Background delete", mover.transform, "layoutBGDelete", -12.5f, 40, 1);
-        var wall = Zone("Death wall", mover.transform, "playerDeath", -35, 40, 10);
-        var lowerLeft = Make("Border lower left", mover.transform, -15, -9);
-        var upperRight = Make("Border upper right", mover.transform, 15, 9);
-        var fixedY = Make("Fixed Y", mover.transform, 0, -6);
-        var layoutSpawn = Make("Layout spawn", mover.transform, 0, 10);
-        var backgroundSpawn = Make("Background spawn point", mover.transform, 0, -10);
+        Zone("Screen area", mover.transform, "screenArea", 5, 57, 32);
+        Zone("Game area", mover.transform, "gameArea", 21, 57, 32);
+        Zone("Middle area", mover.transform, "middleArea", 5, 57, 2);
+        Zone("Lower area", mover.transform, "lowerArea", -4, 57, 2);
+        Zone("Layout deleter", mover.transform, "layoutDeleter", -13.5f, 60, 1);
+        Zone("Bullet deleter", mover.transform, "bulletDeleter", -13.5f, 60, 1);
+        Zone("Background spawn", mover.transform, "layoutBGSpawn", 5, 60, 1);
+        Zone("Background delete", mover.transform, "layoutBGDelete", -13.5f, 60, 1);
+        var wall = Zone("Death wall", mover.transform, "playerDeath", -35, 60, 10);
+        var lowerLeft = Make("Border lower left", mover.transform, -15, -10);
+        var upperRight = Make("Border upper right", mover.transform, 15, 20);
+        var fixedY = Make("Fixed Y", mover.transform, 0, -5);
+        var layoutSpawn = Make("Layout spawn", mover.transform, 0, 21);
+        var backgroundSpawn = Make("Background spawn point", mover.transform, 0, -11);
 
         // The player.
-        var group = Make("Player group", module, 0, -6);
+        var group = Make("Player group", module, 0, -5);
         var player = BuildPlayer(group.transform, playerBullet, playerBulletSpecial);
 
         gc.player = player;
@@ -463,7 +464,7 @@ public static class Scenes
         Transform t = go.transform;
 
         var touch = Make("Touch area", t, 0, 0, 1, "touchControlArea");
-        Box(touch, 36, 20);
+        Box(touch, 57, 32);
         Button<PauseButton>("Pause", t, -16, 9);
 
         gui.scoreParent = Make("Score panel", t, 14, 9).transform;
@@ -649,15 +650,15 @@ public static class Scenes
     static GameObject Background(string name)
     {
         var go = Plain(name);
-        var spawner = Make("Next background", go.transform, 0, 12);
+        var spawner = Make("Next background", go.transform, 0, 20);
         Box(spawner, 30, 1);
-        spawner.AddComponent<LayoutBackground>().endPos = Make("End", go.transform, 0, 20).transform;
-        var delete = Make("Delete", go.transform, 0, 20);
+        spawner.AddComponent<LayoutBackground>().endPos = Make("End", go.transform, 0, 40).transform;
+        var delete = Make("Delete", go.transform, 0, 40);
         Box(delete, 30, 1);
         delete.AddComponent<LayoutBackgroundDelete>();
         for (int i = 0; i < 3; i++)
         {
-            var dot = Make("Dot", go.transform, -10 + 10 * i, 5 + 5 * i, 1);
+            var dot = Make("Dot", go.transform, -10 + 10 * i, 10 + 10 * i, 1);
             Draw(dot);
             dot.AddComponent<LivingDot>();
         }

@@ -102,7 +102,7 @@ public class GameTests
         Assert.Equal(new[] { "Intro", "Torrets and ice", "Ghosts and rotators", "Arrow boss" },
             layouts.Select(l => l.name.Replace("(Clone)", "")));
         Assert.Equal("list 1 music", Gc.music.clip.name);
-        Play.Until(() => layouts[0] == null, 2); // removed behind the screen
+        Play.Until(() => layouts[0] == null, 20); // removed behind the screen
         Assert.True(firstBackground == null);
         Assert.NotEmpty(Object.FindObjectsOfType<LayoutBackground>());
         Assert.InRange(Level.playerDeathwall.localPosition.y, -35 + (Time.time - start) / 2 - 0.2f, -35 + (Time.time - start) / 2 + 0.2f);
@@ -114,7 +114,7 @@ public class GameTests
         Play.Game();
         WaitUntilShipReady();
         var controls = Ship.GetComponent<PlayerControls>();
-        Play.Seconds(1);
+        Play.Seconds(3);
         float height = ShipAt.y - Gc.Mover.transform.position.y, y = ShipAt.y;
         Input.SetAxis("mouse x", 20);
         Play.Seconds(1.5f);
@@ -125,7 +125,7 @@ public class GameTests
 
         Input.SetAxis("mouse x", 0);
         Input.SetAxis("mouse y", 20);
-        Play.Seconds(2);
+        Play.Seconds(3);
         Assert.Equal(0f, controls.angle);
         Assert.InRange(ShipAt.y, Gc.borders[1].position.y - 1, Gc.borders[1].position.y);
         controls.onlyHorizontal = true;
@@ -219,11 +219,11 @@ public class GameTests
         EnemyClass iceEnemy = ice.EnemySpawned.Single();
 
         Play.Until(() => arrows.EnemySpawned.All(e => e.active), 6); // the screen area reaches them
-        Assert.InRange(arrows.transform.position.y - Gc.Mover.transform.position.y, 9.4f, 10.6f);
+        Assert.InRange(arrows.transform.position.y - Gc.Mover.transform.position.y, 20.4f, 21.6f);
         Play.Seconds(0.5f);
         Assert.Equal(ice.transform.position, iceEnemy.transform.position); // the ice waits for the middle area
         Play.Until(() => iceEnemy.transform.position.y < ice.transform.position.y, 12);
-        Assert.InRange(ice.transform.position.y - Gc.Mover.transform.position.y, -1f, 1.6f);
+        Assert.InRange(ice.transform.position.y - Gc.Mover.transform.position.y, 4f, 6.6f);
     }
 
     [Fact]
@@ -336,12 +336,12 @@ public class GameTests
         Input.SetMouseButton(0, true);
         Play.Until(() => above.Any(t => t == null), 5); // the code tile in the line of fire is deleted
         List<EnemyClass> arrows = SpawnerOf(EnemyType.Arrow1).EnemySpawned;
-        Input.SetAxis("mouse x", -10);
-        Play.Until(() => ShipAt.x < -4.6f, 2); // under the arrows
+        Input.SetAxis("mouse x", -4);
+        Play.Until(() => ShipAt.x < -4.1f, 3); // under the arrows, right of the code segment's ';'
         Input.SetAxis("mouse x", 0);
         Play.Until(() => arrows[0].HP < arrows[0].maxHP, 6);
         Assert.Equal(arrows[0].maxHP - 2, arrows[0].HP); // one special bullet
-        Play.Until(() => arrows.All(InPool), 2);
+        Play.Until(() => arrows.All(InPool), 6);
     }
 
     [Fact]

@@ -29,8 +29,10 @@ namespace UnityEngine
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
 
+        /// <summary>Only dynamic bodies react to forces.</summary>
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
             if (mode == ForceMode2D.Impulse) velocity += f / mass;
             else force += f;
         }
