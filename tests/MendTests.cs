@@ -36,11 +36,10 @@ public class MendTests
         Assert.False(first.active);
 
         // While the player is invincible only the body collision acts: it deletes the red tile as code,
-        // which scores 1. Red tiles are kinematic, as is the scene's player, so this tile is made dynamic.
+        // which scores 1.
         Play.Seconds(1);
         float score = GameConfig.instance.score;
         second.TurnToRed();
-        second.rb.isKinematic = false;
         second.transform.position = player.transform.position;
         Play.Until(() => second == null, 3);
         Assert.Equal(score + 1, GameConfig.instance.score);
