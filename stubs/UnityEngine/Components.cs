@@ -87,12 +87,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-    }
+    public class ParticleSystem : Component { }
 
     public class AudioSource : Behaviour
     {
