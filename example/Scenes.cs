@@ -546,11 +546,7 @@ public static class Scenes
         player.baseWeapon = baseWeapon.AddComponent<WeaponClass>();
         player.baseWeapon.shotCtrl = baseWeapon.AddComponent<UbhShotCtrl>();
         player.baseWeapon.shotCtrl._Interval = 0.15f;
-        player.baseWeaponShot = baseWeapon.AddComponent<UbhBaseShot>();
-        player.baseWeaponShot._BulletPrefab = bullet;
-        player.baseWeaponShot._BulletSpeed = 30;
-        player.baseWeaponShot._Angle = 90;
-        player.baseWeapon.shotCtrl._ShotList.Add(player.baseWeaponShot);
+        player.baseWeaponShot = Shot(player.baseWeapon.shotCtrl, bullet, 30, 90);
 
         player.hitCollider = hit;
         player.invincibilityTime = 1.5f;
@@ -594,13 +590,20 @@ public static class Scenes
     {
         var gun = Make("Gun", owner.transform, 0, -1);
         var ctrl = gun.AddComponent<UbhShotCtrl>();
-        var shot = gun.AddComponent<UbhBaseShot>();
-        shot._BulletPrefab = bullet;
-        shot._BulletSpeed = 8;
-        shot._Angle = 270;
-        ctrl._ShotList.Add(shot);
+        Shot(ctrl, bullet, 8, 270);
         ctrl._Interval = interval;
         return ctrl;
+    }
+
+    /// <summary>A shot on the controller's object, fired by that controller.</summary>
+    static UbhBaseShot Shot(UbhShotCtrl ctrl, GameObject bullet, float speed, float angle)
+    {
+        var shot = ctrl.gameObject.AddComponent<UbhBaseShot>();
+        shot._BulletPrefab = bullet;
+        shot._BulletSpeed = speed;
+        shot._Angle = angle;
+        ctrl._ShotList.Add(shot);
+        return shot;
     }
 
     static T Enemy<T>(string name, float hp, int value, GameObject bullet) where T : EnemyClass
@@ -626,13 +629,9 @@ public static class Scenes
         weapon.shotCtrl._Interval = interval;
         if (bullet != null)
         {
-            var shot = go.AddComponent<UbhBaseShot>();
-            shot._BulletPrefab = bullet;
+            var shot = Shot(weapon.shotCtrl, bullet, speed, 90);
             shot._BulletNum = count;
             shot._SpreadAngle = 15;
-            shot._BulletSpeed = speed;
-            shot._Angle = 90;
-            weapon.shotCtrl._ShotList.Add(shot);
         }
         return weapon;
     }
