@@ -410,7 +410,7 @@ public static class Scenes
         Tiles(bodyB, 4, 2, 6, 3);
         Spawner(bodyB, EnemyType.Ghost1, 0, 12, 1, 1, new Vector3(0, 0), new Vector3(0, -6), new Vector3(-6, -6));
         Spawner(bodyB, EnemyType.Rotator, -6, 16, 2, 1);
-        Spawner(bodyB, EnemyType.Arrow2, 6, 18, 0, 1, new Vector3(0, 0), new Vector3(0, -10));
+        Spawner(bodyB, EnemyType.Arrow2, 6, 18, 0, 1);
         Spawner(bodyB, EnemyType.Arrow3, -8, 19, 0, 1);
         PowerupSpawner(bodyB, -3, 8, false, 0);
 

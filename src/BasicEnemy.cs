@@ -42,10 +42,9 @@ public class BasicEnemy : EnemyClass
     {
         if(newPath != null)
         {
-            // The path is speed based, so speed is units per second, and it is built paused until
-            // CheckPause(false) plays it. Yoyo loops go back and forth; Despawn runs at the end.
+            // The path is speed based, so speed is units per second, and it plays after its delay.
+            // Yoyo loops go back and forth; Despawn runs at the end.
             path = transform.DOPath(GetWaypoints(newPath.wps), speed, newPath.pathType, PathMode.Ignore, newPath.pathResolution, newPath.pathColor).SetLookAt(0.01f).SetEase(newPath.easeType).OnComplete(Despawn).SetSpeedBased(true).SetLoops(newPath.loops, LoopType.Yoyo).SetDelay(delay);
-            path.Pause();
         }
     }
 
