@@ -86,8 +86,7 @@ public class GameConfig : MonoBehaviour
 
     public void SwitchToBoss(int bossNumber)
     {
-        if (bossNumber >= 0 && bossNumber < BossMusic.Length && BossMusic[bossNumber] != null)
-            StartCoroutine(StartListMusic(BossMusic[bossNumber], 0, 1f));
+        StartCoroutine(StartListMusic(BossMusic[bossNumber], 0, 1f));
     }
 
     //Game flow
@@ -110,6 +109,7 @@ public class GameConfig : MonoBehaviour
     void GameOver(bool ending)
     {
         gamePaused = true;
+        player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         EnemyManager.instance.PauseEnemies(true);
 
         int oldHighscore = PlayerPrefs.GetInt("highscore", 0);
@@ -120,6 +120,7 @@ public class GameConfig : MonoBehaviour
     public void OpenPauseMenu()
     {
         gamePaused = true;
+        player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         EnemyManager.instance.PauseEnemies(true);
         curGUI.ShowPauseMenu();
     }
@@ -174,9 +175,6 @@ public class GameConfig : MonoBehaviour
     /// </summary>
     void FadeMusic(float target, float time)
     {
-        // The desktop's GameConfig may have no music of its own.
-        if (music == null) return;
-
         if (curFade != null)
             StopCoroutine(curFade);
 
