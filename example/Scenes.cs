@@ -133,7 +133,6 @@ public static class Scenes
         var desktop = Make("Desktop", root);
         var desktopConfig = desktop.AddComponent<GameConfig>();
         desktopConfig.music = desktop.AddComponent<AudioSource>();
-        desktopConfig.music.clip = Silent("desktop music");
 
         var window = Window("Window", desktop.transform, -8, -3);
         var readme = Window("Readme", desktop.transform, 0, -3);

@@ -61,7 +61,6 @@ public class SoundScript : MonoBehaviour
 
     public void PlayWeaponPickupSound(int weaponNr)
     {
-        if (weaponNr >= 0 && weaponNr < weaponPickup.Length)
-            PlayOneTimeSound(weaponPickup[weaponNr]);
+        PlayOneTimeSound(weaponPickup[weaponNr]);
     }
 }

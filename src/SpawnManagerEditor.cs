@@ -15,7 +15,7 @@ public class SpawnManagerEditor : MonoBehaviour
     public Sprite GetSpriteOfChar(char c)
     {
         int i = characters.IndexOf(c);
-        if (i >= 0 && i < sprites.Length)
+        if (i >= 0)
             return sprites[i];
 
         return leerzeichen;

@@ -8,12 +8,6 @@ public class WeaponClass : MonoBehaviour
     public int weaponNr;
     public UbhShotCtrl shotCtrl;
 
-    void Awake()
-    {
-        if (shotCtrl == null)
-            shotCtrl = GetComponentInChildren<UbhShotCtrl>();
-    }
-
     /// <summary>
     /// state: 0 nothing, 1 pressed and 2 held (firing), 3 released (stop).
     /// </summary>
