@@ -25,9 +25,6 @@ namespace UnityEngine
         static int suppress, pendingScene = -1;
         static bool inFrame;
 
-        /// <summary>While set, as in the editor, adding and activating objects calls no script.</summary>
-        public static bool EditMode { get; set; }
-
         /// <summary>Set by Application.Quit: the host loop should end.</summary>
         public static bool QuitRequested { get; internal set; }
 
@@ -44,10 +41,10 @@ namespace UnityEngine
             Time.t += Time.deltaTime;
             Time.ut += seconds;
             Input.BeginFrame();
-            Input.SendMouseMessages();
             RunStarts();
             ForEach("FixedUpdate");
             Physics2D.Step();
+            Input.SendMouseMessages();
             RunStarts();
             ForEach("Update");
             RunCoroutines(false);
@@ -89,7 +86,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Random.InitState(1);
             QuitRequested = false;
-            EditMode = false;
             suppress = 0;
             pendingScene = -1;
             inFrame = false;
@@ -106,7 +102,7 @@ namespace UnityEngine
             build();
         }
 
-        static bool Suppressed => suppress > 0 || EditMode;
+        static bool Suppressed => suppress > 0;
 
         internal static void Added(Component c)
         {
@@ -435,7 +431,7 @@ namespace UnityEngine
         public static float time => (float)t;
         public static float unscaledTime => (float)ut;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
     public static class Debug
@@ -466,7 +462,7 @@ namespace UnityEngine
         public static int height => 1080;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None }
 
     public static class Cursor
     {
