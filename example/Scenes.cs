@@ -434,7 +434,6 @@ public static class Scenes
         };
 
         // The code segment's text becomes tiles at design time, as the editor step would do it.
-        Engine.EditMode = true;
         var editorGo = Make("Spawn manager editor", null, 0, 0, 0, "spawnManagerEditor");
         var editor = editorGo.AddComponent<SpawnManagerEditor>();
         editor.leerzeichen = Blank("blank");
@@ -443,7 +442,6 @@ public static class Scenes
         for (int i = 0; i < editor.sprites.Length; i++) editor.sprites[i] = Blank("char " + editor.characters[i]);
         foreach (BuildCodeSegment segment in prefabs.GetComponentsInChildren<BuildCodeSegment>(true)) segment.BuildCode();
         editorGo.transform.SetParent(prefabs);
-        Engine.EditMode = false;
 
         return moduleGo;
     }

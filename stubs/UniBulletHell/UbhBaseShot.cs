@@ -13,7 +13,7 @@ public class UbhBaseShot : MonoBehaviour
     public float _Angle;
     public float _SpreadAngle;
 
-    public virtual void Shot()
+    internal void Shot()
     {
         for (int i = 0; i < _BulletNum; i++)
         {

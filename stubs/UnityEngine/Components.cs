@@ -8,8 +8,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public readonly int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class AudioClip : Object { }
@@ -17,7 +16,6 @@ namespace UnityEngine
     /// <summary>Orthographic: sees orthographicSize units up and down from its position, and the screen's aspect sideways.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>The first enabled and active camera tagged "MainCamera".</summary>
@@ -94,16 +92,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
-        public bool loop;
-
-        public bool isPlaying { get; private set; }
 
         /// <summary>The last clip played through Play or PlayOneShot.</summary>
         public AudioClip lastPlayed { get; private set; }
 
-        public void Play() { isPlaying = true; lastPlayed = clip; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { lastPlayed = clip; }
         public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { lastPlayed = oneShot; }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         static Collider2D mouseTarget;
 
         public static Vector3 mousePosition { get; private set; }
-        public static Touch[] touches => touchList;
         public static int touchCount => touchList.Length;
         public static Touch GetTouch(int index) => touchList[index];
 

@@ -119,15 +119,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponents<T>()
-        {
-            Check();
-            var list = new List<T>();
-            foreach (Component c in components)
-                if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -161,18 +152,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        /// <summary>Calls the named method on every behaviour of this object (none, or one argument).</summary>
-        public void SendMessage(string methodName, object value = null)
+        /// <summary>Calls the named method on every behaviour of this object and its children (none, or one argument).</summary>
+        internal void BroadcastMessage(string methodName, object value = null)
         {
             if (!activeInHierarchy) return;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour mb && !c.destroyed) Engine.Call(mb, methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value);
             foreach (Transform child in tr.children.ToArray())
                 child.go.BroadcastMessage(methodName, value);
         }
@@ -198,12 +183,9 @@ namespace UnityEngine
         public Transform transform { get { Check(); return go.tr; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => gameObject.BroadcastMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -235,7 +217,7 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTr;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -265,9 +247,7 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Transform root => parentTr == null ? this : parentTr.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 
@@ -341,7 +321,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         Vector2 force;
         Vector2? moveTarget;
-        float? rotationTarget;
 
         public bool isKinematic
         {
@@ -39,7 +38,6 @@ namespace UnityEngine
 
         /// <summary>Moves the body there in the next physics step.</summary>
         public void MovePosition(Vector2 p) { moveTarget = p; }
-        public void MoveRotation(float angle) { rotationTarget = angle; }
 
         internal void Step(float dt)
         {
@@ -53,9 +51,7 @@ namespace UnityEngine
                 }
                 transform.position += (Vector3)(velocity * dt);
             }
-            if (rotationTarget.HasValue) rotation = rotationTarget.Value;
             moveTarget = null;
-            rotationTarget = null;
             force = Vector2.zero;
         }
     }
@@ -108,19 +104,14 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
 
-        internal Collision2D(Collider2D other, Collider2D self) { collider = other; otherCollider = self; }
+        internal Collision2D(Collider2D other) { collider = other; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -147,7 +138,7 @@ namespace UnityEngine
         /// <summary>As the scripts call it, with a zero direction: the collider at the origin.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return new RaycastHit2D { collider = OverlapPoint(origin, layerMask), point = origin };
+            return new RaycastHit2D { collider = OverlapPoint(origin, layerMask) };
         }
 
         static bool Dynamic(Rigidbody2D rb) => rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
@@ -194,8 +185,8 @@ namespace UnityEngine
                 }
                 else if (Dynamic(a.attachedRigidbody) || Dynamic(b.attachedRigidbody))
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D(b, a));
-                    Send(b, "OnCollisionEnter2D", new Collision2D(a, b));
+                    Send(a, "OnCollisionEnter2D", new Collision2D(b));
+                    Send(b, "OnCollisionEnter2D", new Collision2D(a));
                 }
             }
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p)).ToList())
