@@ -298,7 +298,7 @@ public static class Scenes
         Make("Rotate", arrowWander.transform).AddComponent<RotateMovement>().speed = 90;
         var blocker = Enemy<EnemyBlocker>("Blocker", 10, 20, enemyBullet);
         var torret = Enemy<EnemyTorret>("Torret", 5, 15, enemyBullet);
-        Box(Make("Armor", torret.transform, 0, -1.2f, 0, "hitable"), 2.5f, 0.5f);
+        Box(Make("Armor", torret.transform, 0, -1.5f, 0, "hitable"), 2.5f, 1); // thicker than a shot's step in a frame
         var ice = Enemy<EnemyIce>("Ice", 4, 15, enemyBullet);
         var ghost = Enemy<EnemyGhost>("Ghost", 3, 25, enemyBullet);
         ghost.outlines = new SpriteRenderer[0];

@@ -205,9 +205,9 @@ public class DesktopTests
         Play.Game();
         GameObject shown = DesktopConfig.instance.rescuedFiles[0];
         Assert.False(shown.activeSelf);
+        GlobalConfig.instance.cheat = true; // nothing on the way ends the run
         Play.Until(() => Object.FindObjectsOfType<FilePowerup>().Any(f => f.fileNr == 0), 5);
-        Play.Find<FilePowerup>(f => f.fileNr == 0).DoPowerup();
-        Play.Frames(1);
+        Play.FlyInto(Play.Find<FilePowerup>(f => f.fileNr == 0), 15);
         Assert.True(GameConfig.instance.curGUI.rescuedWindow.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("file0"));
         Play.Click(Play.Find<PauseButton>().gameObject);
@@ -274,7 +274,9 @@ public class DesktopTests
     {
         Play.Desktop();
         Play.DoubleClick(Play.Find<ReadmeIcon>().gameObject);
-        IconClass[] icons = Object.FindObjectsOfType<IconClass>().Where(i => !(i is CrashAusloeserIcon)).ToArray();
+        // Every icon class but the crash icon and the window icon (D2), one game icon.
+        IconClass[] icons = Object.FindObjectsOfType<IconClass>()
+            .Where(i => !(i is CrashAusloeserIcon || i is OpenWindowIcon || i is GlitchskierIcon g && g.endless)).ToArray();
         for (int n = 0; n < icons.Length; n++)
         {
             Vector3 to = new Vector3(-2.5f + n % 3 * 2.5f, -5.5f + n / 3 * 2.5f, 0);

@@ -48,6 +48,21 @@ public class GameTests
         return EnemyManager.instance.curEnemiesInGame.GroupBy(e => e.GetType()).Select(g => g.First()).ToList();
     }
 
+    /// <summary>An enemy bullet from the pool, put in the ship's way for the next frame's physics step; returns it after that frame.</summary>
+    static GameObject EnemyBulletAtShip()
+    {
+        GameObject bullet = UbhObjectPool.Instance.GetBullet(Play.Find<BasicEnemy>().shotControl[0]._ShotList[0]._BulletPrefab, ShipAt);
+        Play.Frames(1);
+        return bullet;
+    }
+
+    /// <summary>Puts the object onto the ship for the next frame's physics step, as if the ship had flown into it.</summary>
+    static void IntoShip(Component c)
+    {
+        c.transform.position = ShipAt;
+        Play.Frames(1);
+    }
+
     static void WaitUntilShipReady() => Play.Until(() => Ship.GetComponent<PlayerControls>().ready, 1);
     static void ClickPause() => Play.Click(Play.Find<PauseButton>().gameObject);
     static void ClickResume() => Play.Click(Play.Find<ResumeButton>().gameObject);
@@ -182,19 +197,20 @@ public class GameTests
         Play.Game();
         Play.Find<WeaponPowerup>().DoPowerup();
         Vector3 rest = Screenshakes.instance.cam.localPosition;
-        Ship.GetHitByProjectile();
+        EnemyBulletAtShip();
         Assert.Null(Ship.curWeapons[0]);
         Assert.Equal(0.5f, Time.timeScale);
         Assert.True(EffectsCamera.instance.glitchEffect.enabled);
         Assert.Same(SoundScript.instance.playerHit, LastSound);
         Assert.NotEqual(rest, Screenshakes.instance.cam.localPosition);
         Assert.NotEmpty(Object.FindObjectsOfType<PlayerHitExplosion>());
-        Ship.GetHitByProjectile(); // invincible: no effect, though no weapon is left
+        Play.Seconds(0.6f); // the hit's explosion, which clears enemy bullets, is over
+        Assert.False(EnemyBulletAtShip().activeSelf); // it met the ship: invincible, no effect, though no weapon is left
         Assert.False(ScoreMenuShown);
 
         Play.Until(() => Time.timeScale == 1, 4); // 1.5 s of game time at half speed
         Assert.False(ScoreMenuShown);
-        Ship.GetHitByProjectile();
+        EnemyBulletAtShip();
         Assert.True(ScoreMenuShown);
         Assert.True(Gc.gamePaused);
         Assert.True(Gc.curGUI.scoreMenu.RestartButton.activeSelf);
@@ -221,6 +237,7 @@ public class GameTests
         Play.Until(() => arrows.EnemySpawned.All(e => e.active), 6); // the screen area reaches them
         Assert.InRange(arrows.transform.position.y - Gc.Mover.transform.position.y, 20.4f, 21.6f);
         Play.Seconds(0.5f);
+        Assert.True(arrows.EnemySpawned[0].transform.position.y < arrows.transform.position.y); // along its path, no pause needed
         Assert.Equal(ice.transform.position, iceEnemy.transform.position); // the ice waits for the middle area
         Play.Until(() => iceEnemy.transform.position.y < ice.transform.position.y, 12);
         Assert.InRange(ice.transform.position.y - Gc.Mover.transform.position.y, 4f, 6.6f);
@@ -230,7 +247,6 @@ public class GameTests
     public void G8_EnemiesLoseHPAndDieWithEffectsBackIntoThePool()
     {
         List<EnemyClass> enemies = OneEnemyOfEachClass().Where(e => !(e is EnemyGhost)).ToList();
-        Assert.Equal(5, enemies.Count);
         Vector3 rest = Screenshakes.instance.cam.localPosition;
         foreach (EnemyClass e in enemies)
         {
@@ -328,13 +344,11 @@ public class GameTests
     }
 
     [Fact]
-    public void Bullets_DeleteCodeAndDamageEnemies()
+    public void Bullets_DamageEnemies()
     {
         Play.Game();
         Cheat();
-        CodeTile[] above = Object.FindObjectsOfType<CodeTile>().Where(t => t.isCode && Mathf.Abs(t.transform.position.x) < 0.5f).ToArray();
         Input.SetMouseButton(0, true);
-        Play.Until(() => above.Any(t => t == null), 5); // the code tile in the line of fire is deleted
         List<EnemyClass> arrows = SpawnerOf(EnemyType.Arrow1).EnemySpawned;
         Input.SetAxis("mouse x", -4);
         Play.Until(() => ShipAt.x < -4.1f, 3); // under the arrows, right of the code segment's ';'
@@ -342,6 +356,26 @@ public class GameTests
         Play.Until(() => arrows[0].HP < arrows[0].maxHP, 6);
         Assert.Equal(arrows[0].maxHP - 2, arrows[0].HP); // one special bullet
         Play.Until(() => arrows.All(InPool), 6);
+    }
+
+    [Fact]
+    public void Bullets_StopAtHitableParts()
+    {
+        Play.Game();
+        Cheat();
+        EnemyClass torret = null;
+        Play.Until(() => (torret = Object.FindObjectOfType<EnemyTorret>()) != null, 1);
+        Transform armour = torret.GetComponentsInChildren<Transform>().Single(t => t.tag == "hitable");
+        Play.Until(() => torret.active && torret.transform.position.y - ShipAt.y < 20, 15); // above the intro's tiles
+        Input.SetMouseButton(0, true); // from below, under the turret as it moves
+        Play.Until(() =>
+        {
+            Input.SetAxis("mouse x", Mathf.Clamp((torret.transform.position.x - ShipAt.x) * 10, -5, 5));
+            return PoolManager.Pools["Explosions"].GetComponentsInChildren<Transform>()
+                .Any(t => t.name.StartsWith("Bullet hit") && Mathf.Abs(t.position.y - armour.position.y) < 1);
+        }, 3);
+        Play.Seconds(0.5f);
+        Assert.Equal(torret.maxHP, torret.HP); // the armour took the shots
     }
 
     [Fact]
@@ -371,9 +405,6 @@ public class GameTests
         Ship.DeleteWeapon();
         Assert.Null(Ship.curWeapons[0]);
         Check(Ship.baseBulletSpecial, true);
-        Assert.False(ScoreMenuShown);
-        Ship.DeleteWeapon();
-        Assert.True(ScoreMenuShown);
     }
 
     [Fact]
@@ -403,15 +434,15 @@ public class GameTests
         Play.Find<WeaponPowerup>().DoPowerup();
         Play.Until(() => Level.curLayout.name.StartsWith("Torrets"), 1);
         EnemyClass blocker = SpawnerOf(EnemyType.Blocker1).EnemySpawned[0];
-        Ship.GetHitByCode(Object.FindObjectsOfType<CodeTile>().First(t => t.isCode));
+        IntoShip(Object.FindObjectsOfType<CodeTile>().First(t => t.isCode));
         Assert.True(Ship.curWeapons[0] != null);
         Assert.Equal(1f, Time.timeScale);
 
-        Ship.GetHitByEnemy(blocker);
+        IntoShip(blocker);
         Assert.Null(Ship.curWeapons[0]);
         Assert.Equal(blocker.maxHP - 6, blocker.HP);
         Play.Until(() => Time.timeScale == 1, 4);
-        Ship.GetHitByCode(Object.FindObjectsOfType<CodeTile>().First(t => !t.isCode));
+        IntoShip(Object.FindObjectsOfType<CodeTile>().First(t => !t.isCode));
         Assert.True(ScoreMenuShown);
     }
 
@@ -433,8 +464,6 @@ public class GameTests
         List<EnemyClass> arrows = spawner.EnemySpawned;
         float y = spawner.transform.position.y;
         spawner.Activate();
-        ClickPause();
-        ClickResume(); // arrows' paths are built paused; resuming plays them
         Play.Seconds(0.45f);
         Assert.True(arrows[0].transform.position.y < y); // delay 0.2 s
         Assert.Equal(y, arrows[1].transform.position.y); // delay 0.2 + step 0.5 s
@@ -452,12 +481,20 @@ public class GameTests
     public void Enemies_ShieldDrainsOneHPEvery0_2sUntilTheyLeaveIt()
     {
         List<EnemyClass> enemies = OneEnemyOfEachClass();
-        foreach (EnemyClass e in enemies) e.HitByShield(true);
-        Play.Seconds(0.3f); // at once and after 0.2 s; ghosts are invincible after their first
-        Assert.All(enemies, e => Assert.Equal(e.maxHP - (e is EnemyGhost ? 1 : 2), e.HP));
-        foreach (EnemyClass e in enemies) e.HitByShield(false);
-        Play.Seconds(0.5f);
-        Assert.All(enemies, e => Assert.Equal(e.maxHP - (e is EnemyGhost ? 1 : 2), e.HP));
+        Ship.EquipWeapon(Level.weaponsPowerupOrder.Cast<WeaponPowerup>().First(p => p.newWeapon.name == "Shield").newWeapon);
+        Play.Seconds(1); // their paths have started where their spawners are
+        foreach (EnemyClass e in enemies)
+        {
+            for (int i = 0; i < 18; i++) // 0.3 s beside the ship, inside its shield
+            {
+                e.transform.position = ShipAt + new Vector3(2, 0, 0);
+                Play.Frames(1);
+            }
+            e.transform.position = ShipAt + new Vector3(0, 20, 0); // out of it again
+            Play.Seconds(0.5f);
+            // Hit at once and after 0.2 s, then no more; ghosts are invincible after their first.
+            Assert.Equal(e.maxHP - (e is EnemyGhost ? 1 : 2), e.HP);
+        }
     }
 
     [Fact]

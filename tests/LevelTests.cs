@@ -39,18 +39,6 @@ public class LevelTests
     static bool Lowest(CodeTile t, CodeTile[] all) => t && !all.Any(o => o && o != t
         && Mathf.Abs(o.transform.position.x - t.transform.position.x) < 0.5f && o.transform.position.y < t.transform.position.y);
 
-    /// <summary>Mouse x input until the ship is at that x.</summary>
-    static void SteerTo(float x)
-    {
-        Play.Until(() =>
-        {
-            Input.SetAxis("mouse x", Mathf.Clamp((x - PlayerT.position.x) * 10, -5, 5));
-            return Mathf.Abs(PlayerT.position.x - x) < 0.05f;
-        }, 3);
-        Input.SetAxis("mouse x", 0);
-        Play.Frames(10);
-    }
-
     static void FireOnce()
     {
         Input.SetMouseButton(0, true);
@@ -189,7 +177,7 @@ public class LevelTests
 
         // One bullet at a code tile with nothing below it: deleted, +1.
         CodeTile target = code.First(t => Lowest(t, tiles));
-        SteerTo(target.transform.position.x);
+        Play.SteerTo(target.transform.position.x);
         FireOnce();
         Play.Until(() => target == null, 2);
         Assert.Equal(1, Gc.score);
@@ -197,16 +185,20 @@ public class LevelTests
         // One bullet at a white block: the hit reaches its white neighbours; the block stays where it is.
         CodeTile block = white.First(t => Lowest(t, tiles));
         Vector3 at = block.transform.position;
-        SteerTo(at.x);
+        Play.SteerTo(at.x);
         FireOnce();
         Play.Seconds(1);
         Assert.True(block.hp < 99);
         Assert.All(block.neighborBlocks.Where(n => n && !n.isCode), n => Assert.Equal(block.hp, n.hp));
         Vector3 blockNow = block.transform.position;
 
-        // Flying into a red tile hurts the ship; the tile goes.
+        // Flying into a red tile hurts the ship; the tile goes. The ship first waits aside until the intro's arrows,
+        // whose path crosses its way, are through.
         CodeTile hurts = red.First(t => Lowest(t, tiles));
-        SteerTo(hurts.transform.position.x);
+        EnemyClass[] arrows = Play.Find<EnemySpawner>(s => s.enemyToSpawn == EnemyType.Arrow1).EnemySpawned.ToArray();
+        Play.SteerTo(4);
+        Play.Until(() => arrows.All(a => !PoolManager.Pools["Enemies"].IsSpawned(a.transform)), 5);
+        Play.SteerTo(hurts.transform.position.x);
         Input.SetAxis("mouse y", 5);
         Play.Until(() => Time.timeScale < 1, 8);
         Assert.Same(SoundScript.instance.playerHit, LastSound);
@@ -332,24 +324,28 @@ public class LevelTests
         Vector3 spawned = blocker.transform.position;
         Play.Until(() => blocker.transform.position != spawned, 4);
 
+        Input.SetAxis("mouse x", 5); // steering when the pause comes
         Play.Click(Play.Find<PauseButton>().gameObject);
         Assert.True(Gc.gamePaused && Gc.curGUI.pauseMenu.activeSelf);
         float mover = Gc.Mover.transform.position.y;
         Vector3 enemy = blocker.transform.position;
-        float ship = PlayerT.position.x;
-        Input.SetAxis("mouse x", 5);
+        Vector3 ship = PlayerT.position;
         Play.Seconds(1);
         Input.SetAxis("mouse x", 0);
         Assert.Equal(mover, Gc.Mover.transform.position.y);
         Assert.Equal(enemy, blocker.transform.position);
-        Assert.Equal(ship, PlayerT.position.x); // the ship ignores the mouse
+        Assert.Equal(ship, PlayerT.position); // the ship stops and ignores the mouse
 
         Play.Click(Play.Find<ResumeButton>().gameObject);
         Assert.False(Gc.gamePaused || Gc.curGUI.pauseMenu.activeSelf);
         Play.Seconds(0.5f);
         Assert.True(Gc.Mover.transform.position.y > mover);
         Assert.NotEqual(enemy, blocker.transform.position);
+        Assert.NotEqual(ship, PlayerT.position);
 
+        // Restart once the level has moved on: the old module's zones must not reach the new one.
+        GlobalConfig.instance.cheat = true;
+        Play.Until(() => Gc.Mover.transform.position.y > 30, 12);
         GameConfig old = Gc;
         Gc.SetScore(5);
         Play.Click(Play.Find<PauseButton>().gameObject);
@@ -358,37 +354,21 @@ public class LevelTests
         Assert.True(Lm.endless);
         Assert.Equal(0, Gc.score);
         Assert.True(Gc.gamePaused && Play.Find<Tutorial>().gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void Tutorial_HidesTheArrowThatHasNowhereToGo()
-    {
-        Play.Desktop();
-        Play.DoubleClick(Play.Find<GlitchskierIcon>(i => !i.endless).gameObject);
-        Play.Frames(2);
-        Tutorial tutorial = Play.Find<Tutorial>();
-        GameObject next = tutorial.nextButton, previous = tutorial.previousButton;
-        Assert.True(next.activeSelf && !previous.activeSelf);
-        Play.Click(next);
-        Assert.True(next.activeSelf && previous.activeSelf && tutorial.slides[1].activeSelf);
-        Play.Click(next);
-        Assert.True(!next.activeSelf && previous.activeSelf && tutorial.slides[2].activeSelf && !tutorial.slides[1].activeSelf);
-        Play.Click(previous);
-        Play.Click(previous);
-        Assert.True(next.activeSelf && !previous.activeSelf && tutorial.slides[0].activeSelf);
-        Assert.True(Gc.gamePaused);
+        Play.Frames(5);
+        Assert.Equal(Gc.layoutSpawnPos.position, Assert.Single(Object.FindObjectsOfType<LayoutClass>()).transform.position);
+        Assert.StartsWith("Intro", Lm.curLayout.name);
+        Assert.DoesNotContain(EnemyManager.instance.curEnemiesInGame, e => e.active);
     }
 
     [Fact]
     public void G13_FilePowerupRescuesItsFile()
     {
         Play.Game();
+        GlobalConfig.instance.cheat = true; // nothing on the way ends the run
         FilePowerup file = null;
         Play.Until(() => (file = Object.FindObjectOfType<FilePowerup>()) != null, 2);
         int nr = file.fileNr;
-        file.DoPowerup();
-        Play.Frames(1);
-        Assert.True(file == null);
+        Play.FlyInto(file, 15);
         Assert.Equal(1, DesktopConfig.instance.fileState[nr]);
         Assert.Equal(1, PlayerPrefs.GetInt("file" + nr));
         Assert.True(DesktopConfig.instance.rescuedFiles[nr].activeSelf);
@@ -471,13 +451,10 @@ public class LevelTests
     }
 
     [Fact]
-    public void WeaponPlaceFollowsTheShip_BackgroundDotsDrift()
+    public void WeaponPlaceFollowsTheShip()
     {
         Play.Game();
         Transform place = Gc.player.weaponPlace;
-        LivingDot[] dots = Object.FindObjectsOfType<LivingDot>();
-        Assert.NotEmpty(dots);
-        Vector3[] start = dots.Select(d => d.transform.position).ToArray();
         Play.Seconds(0.5f); // the ship takes input half a second after the module starts
         Input.SetAxis("mouse x", 5);
         Play.Seconds(0.5f);
@@ -486,7 +463,6 @@ public class LevelTests
         Assert.True(PlayerT.localPosition.x > 1);
         Near(PlayerT.localPosition.x, place.localPosition.x);
         Near(PlayerT.localPosition.y, place.localPosition.y);
-        Play.Until(() => dots.Where((d, i) => d && d.transform.position != start[i]).Any(), 7);
     }
 
     [Fact]

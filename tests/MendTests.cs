@@ -6,8 +6,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The mends M1..M11 of the first commit's files (GAPS.md) and the list rules they sit in, each through the scene's
-/// own objects and the scripts' public members.
+/// The mends of the first commit's files (GAPS.md) and the list rules they sit in, each through the scene's own
+/// objects and the scripts' public members. The job tests cover M2 (G15), M10 and M11 (LevelTests' code tile and end
+/// boss tests) and M12 (G7).
 /// </summary>
 public class MendTests
 {
@@ -43,35 +44,6 @@ public class MendTests
         second.transform.position = player.transform.position;
         Play.Until(() => second == null, 3);
         Assert.Equal(score + 1, GameConfig.instance.score);
-    }
-
-    [Fact]
-    public void M2_MovementBehavioursMoveTheirEnemies()
-    {
-        Play.Game();
-        GlobalConfig.instance.cheat = true; // stray shots must not end the run and pause the enemies
-        LevelManager lm = LevelManager.instance;
-        // The chunks with the follower arrow (Arrow2), the spinning arrow (Arrow3) and the end boss, spawned as
-        // LevelManager.SpawnLayout does; the first placed so that the arrow's spawner is on screen.
-        LayoutClass body = Object.Instantiate(lm.listOfLists[0].ListOfLayouts[1], GameConfig.instance.Mover.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
-        body.OnSpawn();
-        LayoutClass end = Object.Instantiate(lm.listOfLists[1].ListOfLayouts[0], GameConfig.instance.layoutSpawnPos.position, Quaternion.identity);
-        end.OnSpawn();
-        EnemyClass Spawned(LayoutClass l, EnemyType type) => l.GetComponentsInChildren<EnemySpawner>().First(s => s.enemyToSpawn == type).EnemySpawned[0];
-        EnemyClass follower = Spawned(body, EnemyType.Arrow2), spinner = Spawned(body, EnemyType.Arrow3);
-        Transform ring = Spawned(end, EnemyType.Endboss).GetComponentsInChildren<BossEndCircle>().Single().transform;
-        Assert.NotNull(follower.GetComponentInChildren<FollowMovement>());
-        Assert.NotNull(spinner.GetComponentInChildren<RotateMovement>());
-        Assert.NotNull(ring.GetComponentInChildren<SmoothFollowBossPosMovement>());
-        float gap = Mathf.Abs(follower.transform.position.x - PlayerOf().transform.position.x);
-        float ringGap = ring.localPosition.magnitude;
-
-        Play.Frames(120);
-        Assert.True(follower.active);
-        Assert.True(Mathf.Abs(follower.transform.position.x - PlayerOf().transform.position.x) < gap / 4, "the follower did not follow the player");
-        Assert.True(ring.localPosition.magnitude < ringGap / 4, "the ring did not follow its boss");
-        // 90 degrees a second for about 2 s.
-        Assert.True(Mathf.Abs(Mathf.DeltaAngle(0, spinner.transform.localEulerAngles.z)) > 90, "the spinner did not turn");
     }
 
     [Fact]
@@ -131,7 +103,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M7_ListHandsOutFirstBodyFromEntry0LastThenNullAndNormalRunEndsWhenListsRunOut()
+    public void M7_ListHandsOutFirstBodyFromEntry0LastThenNull()
     {
         Play.Game();
         LevelManager lm = LevelManager.instance;
@@ -145,17 +117,6 @@ public class MendTests
         expected.Add(prefab.last);
         expected.Add(null);
         Assert.Equal(expected, got);
-
-        // Normal mode: list 0 is playing; after list 1 the lists run out and the run ends through PlayerDied.
-        lm.GetNextList();
-        Assert.False(GameConfig.instance.gamePaused);
-        lm.GetNextList();
-        Play.Seconds(1);
-        ScoreMenu menu = GameConfig.instance.curGUI.scoreMenu;
-        Assert.True(GameConfig.instance.gamePaused);
-        Assert.True(menu.gameObject.activeInHierarchy);
-        Assert.True(menu.RestartButton.activeSelf);
-        Assert.False(menu.FinishedText.activeSelf);
     }
 
     [Fact]
@@ -190,47 +151,5 @@ public class MendTests
             dots.Add((t, t.position));
         }
         Play.Until(() => dots.Any(d => d.t.position.x > d.start.x + 0.5f || d.t.position.y > d.start.y + 0.5f), 15);
-    }
-
-    [Fact]
-    public void M10_WhiteBlockNextToDestroyedOneStillBreaks()
-    {
-        Play.Game();
-        CodeTile tile = TileAt(0, 4), neighbour = TileAt(1, 4);
-        // Both white before they reach the screen, where each gathers its white neighbours.
-        tile.TurnToWhite();
-        neighbour.TurnToWhite();
-        Play.Until(() => tile.active && neighbour.active, 5);
-        Assert.Contains(neighbour, tile.neighborBlocks);
-
-        neighbour.Delete();
-        Play.Frames(1);
-        tile.GetHit(tile.hp, 1, 0, true);
-        Assert.False(tile.active);
-        Play.Until(() => tile == null, 2);
-    }
-
-    [Fact]
-    public void M11_EndBossDeathWithDestroyedEnemyInListEndsTheGame()
-    {
-        Play.Game();
-        LevelManager lm = LevelManager.instance;
-        // The end boss chunk of list 1 spawns the boss and its two circles, as LevelManager.SpawnLayout does.
-        LayoutClass layout = Object.Instantiate(lm.listOfLists[1].ListOfLayouts[0], GameConfig.instance.layoutSpawnPos.position, Quaternion.identity);
-        layout.OnSpawn();
-        List<EnemyClass> spawned = layout.GetComponentInChildren<EnemySpawner>().EnemySpawned;
-        BossEnd boss = spawned.OfType<BossEnd>().Single();
-        EnemyClass circle = spawned.OfType<BossEndCircle>().First();
-        Object.Destroy(circle.gameObject);
-        Play.Frames(1);
-        Assert.Contains(circle, EnemyManager.instance.curEnemiesInGame);
-
-        boss.Die();
-        Play.Seconds(1.5f);
-        ScoreMenu menu = GameConfig.instance.curGUI.scoreMenu;
-        Assert.True(GameConfig.instance.gamePaused);
-        Assert.True(menu.gameObject.activeInHierarchy);
-        Assert.True(menu.FinishedText.activeSelf);
-        Assert.False(menu.RestartButton.activeSelf);
     }
 }

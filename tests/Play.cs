@@ -52,6 +52,34 @@ public static class Play
         }
     }
 
+    /// <summary>Mouse x input until the ship is at that x.</summary>
+    public static void SteerTo(float x)
+    {
+        Transform ship = GameConfig.instance.player.transform;
+        Until(() =>
+        {
+            Input.SetAxis("mouse x", Mathf.Clamp((x - ship.position.x) * 10, -5, 5));
+            return Mathf.Abs(ship.position.x - x) < 0.05f;
+        }, 3);
+        Input.SetAxis("mouse x", 0);
+        Frames(10);
+    }
+
+    /// <summary>Mouse input that steers the ship under the object and up, until the ship has flown into it.</summary>
+    public static void FlyInto(Component target, float seconds)
+    {
+        Transform ship = GameConfig.instance.player.transform;
+        Until(() =>
+        {
+            if (target == null) return true;
+            Input.SetAxis("mouse x", Mathf.Clamp((target.transform.position.x - ship.position.x) * 10, -5, 5));
+            Input.SetAxis("mouse y", 5);
+            return false;
+        }, seconds);
+        Input.SetAxis("mouse x", 0);
+        Input.SetAxis("mouse y", 0);
+    }
+
     public static void MouseAt(Vector3 world) => Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
 
     public static void Click(GameObject target)
