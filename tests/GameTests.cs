@@ -370,7 +370,7 @@ public class GameTests
         Input.SetMouseButton(0, true); // from below, under the turret as it moves
         Play.Until(() =>
         {
-            Input.SetAxis("mouse x", Mathf.Clamp((torret.transform.position.x - ShipAt.x) * 10, -5, 5));
+            Play.SteerToward(torret.transform.position.x);
             return PoolManager.Pools["Explosions"].GetComponentsInChildren<Transform>()
                 .Any(t => t.name.StartsWith("Bullet hit") && Mathf.Abs(t.position.y - armour.position.y) < 1);
         }, 3);

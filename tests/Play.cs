@@ -52,13 +52,17 @@ public static class Play
         }
     }
 
+    /// <summary>Mouse x input, for the next frame, that moves the ship toward that x.</summary>
+    public static void SteerToward(float x)
+        => Input.SetAxis("mouse x", Mathf.Clamp((x - GameConfig.instance.player.transform.position.x) * 10, -5, 5));
+
     /// <summary>Mouse x input until the ship is at that x.</summary>
     public static void SteerTo(float x)
     {
         Transform ship = GameConfig.instance.player.transform;
         Until(() =>
         {
-            Input.SetAxis("mouse x", Mathf.Clamp((x - ship.position.x) * 10, -5, 5));
+            SteerToward(x);
             return Mathf.Abs(ship.position.x - x) < 0.05f;
         }, 3);
         Input.SetAxis("mouse x", 0);
@@ -68,11 +72,10 @@ public static class Play
     /// <summary>Mouse input that steers the ship under the object and up, until the ship has flown into it.</summary>
     public static void FlyInto(Component target, float seconds)
     {
-        Transform ship = GameConfig.instance.player.transform;
         Until(() =>
         {
             if (target == null) return true;
-            Input.SetAxis("mouse x", Mathf.Clamp((target.transform.position.x - ship.position.x) * 10, -5, 5));
+            SteerToward(target.transform.position.x);
             Input.SetAxis("mouse y", 5);
             return false;
         }, seconds);
