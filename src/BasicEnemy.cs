@@ -11,6 +11,7 @@ public class BasicEnemy : EnemyClass
     [Header("Health & Death")]
 
     bool inShield;
+    Coroutine shieldRoutine;
     public ExplosionSize explosionSize;
 
     SpriteRenderer SR;
@@ -36,6 +37,7 @@ public class BasicEnemy : EnemyClass
     {
         if(path != null)
             path.Kill();
+        inShield = false;
     }
 
     public override void GetPath(DG.Tweening.DOTweenPath newPath, float delay)
@@ -133,9 +135,7 @@ public class BasicEnemy : EnemyClass
         if (!isInShield)
         {
             inShield = false;
-            // StopCoroutine with a new enumerator does not stop the running loop; clearing
-            // inShield is what ends it.
-            StopCoroutine(GetHitByShield());
+            StopCoroutine(shieldRoutine);
             return;
         }
 
@@ -143,7 +143,7 @@ public class BasicEnemy : EnemyClass
             return;
 
         inShield = true;
-        StartCoroutine(GetHitByShield());
+        shieldRoutine = StartCoroutine(GetHitByShield());
     }
 
     IEnumerator GetHitByShield()
@@ -177,7 +177,11 @@ public class BasicEnemy : EnemyClass
         DropPoint();
 
         if (destroyOnDeath)
+        {
+            Reset();
+            EnemyManager.instance.curEnemiesInGame.Remove(this);
             Destroy(gameObject);
+        }
         else
             Despawn();
     }

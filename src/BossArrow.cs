@@ -14,6 +14,7 @@ public class BossArrow : EnemyClass
     [Header("Options")]
     public bool isInvincible;
     bool inShield;
+    Coroutine shieldRoutine;
     public ExplosionSize explosionSize;
 
     void Update()
@@ -166,12 +167,11 @@ public class BossArrow : EnemyClass
 
     public override void HitByShield(bool isInShield)
     {
-        // Leaving the shield clears inShield, which ends the damage loop on its next check even if
-        // StopCoroutine does not match the running instance.
+        // Leaving the shield stops the running damage loop.
         if (!isInShield)
         {
             inShield = false;
-            StopCoroutine(GetHitByShield());
+            StopCoroutine(shieldRoutine);
             return;
         }
 
@@ -182,7 +182,7 @@ public class BossArrow : EnemyClass
         }
 
         inShield = true;
-        StartCoroutine(GetHitByShield());
+        shieldRoutine = StartCoroutine(GetHitByShield());
     }
 
     IEnumerator GetHitByShield()

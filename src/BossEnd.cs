@@ -13,6 +13,7 @@ public class BossEnd : EnemyClass
     [Header("Options")]
     public bool isInvincible;
     bool inShield;
+    Coroutine shieldRoutine;
     public ExplosionSize explosionSize;
     public override void Reset()
     {
@@ -140,11 +141,11 @@ public class BossEnd : EnemyClass
 
     public override void HitByShield(bool isInShield)
     {
-        // Clearing inShield ends the damage loop on its next check.
+        // Leaving the shield stops the running damage loop.
         if (!isInShield)
         {
             inShield = false;
-            StopCoroutine(GetHitByShield());
+            StopCoroutine(shieldRoutine);
             return;
         }
 
@@ -154,7 +155,7 @@ public class BossEnd : EnemyClass
         }
 
         inShield = true;
-        StartCoroutine(GetHitByShield());
+        shieldRoutine = StartCoroutine(GetHitByShield());
     }
 
     /// <summary>

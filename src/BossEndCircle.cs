@@ -59,7 +59,7 @@ public class BossEndCircle : EnemyClass
 	{
 		if (newPath != null)
 		{
-			path = transform.DOLocalPath(GetWaypointsBoss(newPath.wps), speed, newPath.pathType, PathMode.Ignore, newPath.pathResolution, newPath.pathColor).SetEase(newPath.easeType).SetSpeedBased(true).SetLoops(0, LoopType.Restart).SetDelay(2.0f).OnComplete(asdf);
+			path = transform.DOLocalPath(GetWaypointsBoss(newPath.wps), speed, newPath.pathType, PathMode.Ignore, newPath.pathResolution, newPath.pathColor).SetEase(newPath.easeType).SetSpeedBased(true).SetLoops(0, LoopType.Restart).SetDelay(delay).OnComplete(asdf);
         }
 	}
 

@@ -10,6 +10,7 @@ public class EnemyBlocker : EnemyClass
 	[Header("Options")]
 	public bool isInvincible;
 	private bool inShield;
+	private Coroutine shieldRoutine;
 	public ExplosionSize explosionSize;
 	/// <summary>
 	/// Kills the path tween so its OnComplete cannot call Despawn on this instance after it has
@@ -19,6 +20,7 @@ public class EnemyBlocker : EnemyClass
 	{
 		if (path != null)
 			path.Kill();
+		inShield = false;
 	}
 	/// <summary>
 	/// Sets the enemy active in the enemy manager, sets HP to maximum and changes the color to default
@@ -109,19 +111,19 @@ public class EnemyBlocker : EnemyClass
 	/// <param name="isInShield"> Checks to see if the shield is near </param>
 	public override void HitByShield(bool isInShield)
 	{
-		// The inShield flag stops a second damage loop from starting when the shield is
-		// re-entered; clearing the flag ends the running loop at its next tick.
+		// The inShield flag stops a second damage loop from starting while in the shield;
+		// leaving it stops the running loop.
 		if (!isInShield)
 		{
 			inShield = false;
-			StopCoroutine(GetHitByShield());
+			StopCoroutine(shieldRoutine);
 		}
 		else
 		{
 			if (inShield)
 				return;
 			inShield = true;
-			StartCoroutine(GetHitByShield());
+			shieldRoutine = StartCoroutine(GetHitByShield());
 		}
 	}
 	/// <summary>

@@ -9,6 +9,7 @@ public class EnemyGhost : EnemyClass
 	[Header("Options")]
 	public bool isInvincible;
 	bool inShield;
+	Coroutine shieldRoutine;
 	public ExplosionSize explosionSize;
 	[Header("Outline")]
 	public SpriteRenderer[] outlines;
@@ -23,6 +24,7 @@ public class EnemyGhost : EnemyClass
 	{
 		if(path!=null)
 			path.Kill();
+		inShield = false;
 	}
 	/// <summary>
 	/// Sets the enemy active in the enemy manager, sets HP to maximum and changes the color to default
@@ -152,14 +154,14 @@ public class EnemyGhost : EnemyClass
 		if (!isInShield)
 		{
 			inShield = false;
-			StopCoroutine(GetHitByShield());
+			StopCoroutine(shieldRoutine);
 		}
 		else
 		{
 			if (inShield)
 				return;
 			inShield = true;
-			StartCoroutine(GetHitByShield());
+			shieldRoutine = StartCoroutine(GetHitByShield());
 		}
 	}
 	/// <summary>

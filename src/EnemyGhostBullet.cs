@@ -13,6 +13,7 @@ public class EnemyGhostBullet : EnemyClass
 	[Header("Options")]
 	public bool isInvincible;
 	bool inShield;
+	Coroutine shieldRoutine;
 	public ExplosionSize explosionSize;
 	[Header("Outline")]
 	public SpriteRenderer[] outlines;
@@ -154,14 +155,14 @@ public class EnemyGhostBullet : EnemyClass
 		if (!isInShield)
 		{
 			inShield = false;
-			StopCoroutine(GetHitByShield());
+			StopCoroutine(shieldRoutine);
 		}
 		else
 		{
 			if (inShield)
 				return;
 			inShield = true;
-			StartCoroutine(GetHitByShield());
+			shieldRoutine = StartCoroutine(GetHitByShield());
 		}
 	}
 	/// <summary>

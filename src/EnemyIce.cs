@@ -8,6 +8,7 @@ public class EnemyIce : EnemyClass {
 	[Header("Options")]
 	public bool isInvincible;
 	bool inShield;
+	Coroutine shieldRoutine;
 	public ExplosionSize explosionSize;
 
 	Transform player;
@@ -19,6 +20,7 @@ public class EnemyIce : EnemyClass {
 		//stop the path movement
 		if(path != null)
 			path.Kill();
+		inShield = false;
 	}
 
 	/// <summary>
@@ -27,7 +29,7 @@ public class EnemyIce : EnemyClass {
 	/// </summary>
 	public override void Spawn () {
 		EnemyManager.instance.curEnemiesInGame.Add(this);
-		active = true;
+		active = false;
 		ChangeColor(false);
 		HP = maxHP;
 		DoWeapon();
@@ -39,7 +41,7 @@ public class EnemyIce : EnemyClass {
 	void Update () {
 		Move ();
 
-		if(!player)
+		if(!player || !active)
 			return;
 
 		// Fires only while the player is more than 2 units below the enemy.
@@ -123,7 +125,7 @@ public class EnemyIce : EnemyClass {
 	public override void HitByShield (bool isInShield) {
 		if(!isInShield){
 			inShield = false;
-			StopCoroutine(GetHitByShield());
+			StopCoroutine(shieldRoutine);
 			return;
 		}
 		
@@ -132,7 +134,7 @@ public class EnemyIce : EnemyClass {
 			return;
 		
 		inShield = true;
-		StartCoroutine(GetHitByShield());
+		shieldRoutine = StartCoroutine(GetHitByShield());
 	}
 
 	IEnumerator GetHitByShield () {

@@ -14,12 +14,13 @@ public class EnemyRotator : EnemyClass
     [Header("Options")]
     public bool isInvincible = false;
     bool inShield = false;
+    Coroutine shieldRoutine;
     public ExplosionSize explosionSize;
 
     Transform player;
 
     /// <summary>
-    /// Stops the path tween so it cannot keep moving the object once it is back in the pool.
+    /// Stops the path and spin tweens so they cannot keep moving the object once it is back in the pool.
     /// </summary>
     public override void Reset()
     {
@@ -28,6 +29,8 @@ public class EnemyRotator : EnemyClass
         {
             path.Kill();
         }
+        transform.DOKill();
+        inShield = false;
     }
 
     /// <summary>
@@ -151,7 +154,7 @@ public class EnemyRotator : EnemyClass
         if (!isInShield)
         {
             inShield = false;
-            StopCoroutine(GetHitByShield());
+            StopCoroutine(shieldRoutine);
             return;
         }
 
@@ -160,7 +163,7 @@ public class EnemyRotator : EnemyClass
 
         inShield = true;
 
-        StartCoroutine(GetHitByShield());
+        shieldRoutine = StartCoroutine(GetHitByShield());
     }
 
     IEnumerator GetHitByShield()

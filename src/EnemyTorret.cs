@@ -13,6 +13,7 @@ public class EnemyTorret : EnemyClass
     [Header("Options")]
     public bool isInvincible = false;
     bool inShield = false;
+    Coroutine shieldRoutine;
     public ExplosionSize explosionSize;
 
     /// <summary>
@@ -25,6 +26,7 @@ public class EnemyTorret : EnemyClass
         {
             path.Kill();
         }
+        inShield = false;
     }
 
     /// <summary>
@@ -137,7 +139,7 @@ public class EnemyTorret : EnemyClass
         if(!isInShield)
         {
             inShield = false;
-            StopCoroutine(GetHitByShield());
+            StopCoroutine(shieldRoutine);
             return;
         }
 
@@ -146,7 +148,7 @@ public class EnemyTorret : EnemyClass
 
         inShield = true;
 
-        StartCoroutine(GetHitByShield());
+        shieldRoutine = StartCoroutine(GetHitByShield());
     }
 
     IEnumerator GetHitByShield()

@@ -32,6 +32,7 @@ public class IngameGUI : MonoBehaviour
     [Header("Menues")]
     public GameObject pauseMenu;
     public GameObject rescuedWindow;
+    Coroutine hideRescued;
     public ScoreMenu scoreMenu;
     public float maxScale = 24f;
 
@@ -132,9 +133,10 @@ public class IngameGUI : MonoBehaviour
     {
         rescuedWindow.gameObject.SetActive(true);
 
-        // The window hides itself after 1.5 seconds. Each call starts a separate coroutine to do
-        // this.
-        StartCoroutine(HideRescuedWindow(1.5f));
+        // The window hides itself 1.5 seconds after the last call.
+        if (hideRescued != null)
+            StopCoroutine(hideRescued);
+        hideRescued = StartCoroutine(HideRescuedWindow(1.5f));
     }
 
     public IEnumerator HideRescuedWindow(float delay)

@@ -99,6 +99,7 @@ public class LevelManager : MonoBehaviour
         {
             GetNextList();
             nextLayout = curList.GetLayout();
+            if (nextLayout == null) return;
         }
 
         if (onSpawnPos)
@@ -137,8 +138,8 @@ public class LevelManager : MonoBehaviour
     {
         if (curListNr < listOfLists.Count)
         {
-            // This destroys only the LayoutListClass component, not its GameObject.
-            Destroy(curList);
+            if (curList)
+                Destroy(curList.gameObject);
             curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity) as LayoutListClass;
             curList.transform.SetParent(listGroup);
             curListNr++;
@@ -149,7 +150,7 @@ public class LevelManager : MonoBehaviour
             {
                 // Endless mode wraps back to the first list, so the next call loads list 1.
                 curListNr = 0;
-                Destroy(curList);
+                Destroy(curList.gameObject);
                 curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity) as LayoutListClass;
                 curList.transform.SetParent(listGroup);
                 curListNr++;

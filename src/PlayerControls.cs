@@ -183,15 +183,14 @@ public class PlayerControls : MonoBehaviour
                 xAxis = "Joystick2Horizontal";
                 yAxis = "Joystick2Vertical";
                 fireKey = "FireJoystick2";
-                // If player 1 already holds the first device, player 2 shares it rather than
-                // taking the second.
+                // If player 1 already holds the first device, player 2 takes the second.
                 if (gameConfig.player.GetComponent<PlayerControls>().device == InputManager.Devices[0])
                 {
-                    device = InputManager.Devices[0];
+                    device = InputManager.Devices[1];
                 }
                 else
                 {
-                    device = InputManager.Devices[1];
+                    device = InputManager.Devices[0];
                 }
             }
         }

@@ -72,13 +72,13 @@ public class ScorePointSpawn : ExplosionClass
         // The int overload gives -1 or 0, so x either stays the same or moves away from the box by
         // dif.x. It is then kept 1 unit inside the borders.
         float x = transform.localPosition.x + dif.x * UnityEngine.Random.Range(-1, 1);
-        if (x < transform.InverseTransformPoint(GameConfig.instance.borders[0].position).x)
+        if (x < transform.parent.InverseTransformPoint(GameConfig.instance.borders[0].position).x)
         {
-            x = transform.InverseTransformPoint(GameConfig.instance.borders[0].position).x + 1;
+            x = transform.parent.InverseTransformPoint(GameConfig.instance.borders[0].position).x + 1;
         }
-        else if (x > transform.InverseTransformPoint(GameConfig.instance.borders[1].position).x)
+        else if (x > transform.parent.InverseTransformPoint(GameConfig.instance.borders[1].position).x)
         {
-            x = transform.InverseTransformPoint(GameConfig.instance.borders[1].position).x - 1;
+            x = transform.parent.InverseTransformPoint(GameConfig.instance.borders[1].position).x - 1;
         }
 
         // The y control point lands between half the gap below and 0.7 of the gap toward the box.

@@ -26,7 +26,7 @@ public class WeaponPowerup : PowerupClass
         // reach EquipWeapon.
         foreach(WeaponClass w in player.curWeapons)
         {
-            if(w != null && w.weaponNr == newWeapon.weaponNr)
+            if(w != null && newWeapon != null && w.weaponNr == newWeapon.weaponNr)
             {
                 Destroy(gameObject);
             }

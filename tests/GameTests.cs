@@ -247,6 +247,10 @@ public class GameTests
     public void G8_EnemiesLoseHPAndDieWithEffectsBackIntoThePool()
     {
         List<EnemyClass> enemies = OneEnemyOfEachClass().Where(e => !(e is EnemyGhost)).ToList();
+        var once = (BasicEnemy)EnemyManager.instance.curEnemiesInGame.First(e => e is BasicEnemy && !enemies.Contains(e));
+        once.destroyOnDeath = true; // the option that destroys it instead of pooling it
+        once.GetHit(once.HP);
+        Assert.DoesNotContain(EnemyManager.instance.curEnemiesInGame, e => ReferenceEquals(e, once));
         Vector3 rest = Screenshakes.instance.cam.localPosition;
         foreach (EnemyClass e in enemies)
         {
@@ -262,7 +266,10 @@ public class GameTests
             Assert.NotEqual(rest, Screenshakes.instance.cam.localPosition);
             Play.Seconds(0.8f);
         }
-        Play.Until(() => Gc.score >= enemies.Sum(e => e.value), 5); // their score points reach the box
+        Transform rotator = enemies.First(e => e is EnemyRotator).transform;
+        float pooled = rotator.eulerAngles.z;
+        Play.Until(() => Gc.score >= enemies.Sum(e => e.value) + once.value, 5); // their score points reach the box
+        Assert.Equal(pooled, rotator.eulerAngles.z); // its spin ended with it
     }
 
     // ---- the rules the jobs rest on ----
@@ -485,15 +492,15 @@ public class GameTests
         Play.Seconds(1); // their paths have started where their spawners are
         foreach (EnemyClass e in enemies)
         {
-            for (int i = 0; i < 18; i++) // 0.3 s beside the ship, inside its shield
+            for (int i = 0; i < 28; i++) // 0.3 s beside the ship, inside its shield, out for a frame, then 0.15 s in again
             {
-                e.transform.position = ShipAt + new Vector3(2, 0, 0);
+                e.transform.position = ShipAt + new Vector3(2, i == 18 ? 20 : 0, 0);
                 Play.Frames(1);
             }
             e.transform.position = ShipAt + new Vector3(0, 20, 0); // out of it again
             Play.Seconds(0.5f);
-            // Hit at once and after 0.2 s, then no more; ghosts are invincible after their first.
-            Assert.Equal(e.maxHP - (e is EnemyGhost ? 1 : 2), e.HP);
+            // Hit at once and after 0.2 s, then at once on coming back, by one loop only; ghosts are invincible after their first.
+            Assert.Equal(e.maxHP - (e is EnemyGhost ? 1 : 3), e.HP);
         }
     }
 
@@ -519,18 +526,25 @@ public class GameTests
     }
 
     [Fact]
-    public void Enemies_IgnoreHitsWhilePaused()
+    public void Enemies_IgnoreHitsAndHoldFireWhilePaused()
     {
-        Play.Game();
-        EnemySpawner spawner = SpawnerOf(EnemyType.Arrow1);
-        spawner.Activate();
-        EnemyClass arrow = spawner.EnemySpawned[0];
+        List<EnemyClass> enemies = OneEnemyOfEachClass();
+        EnemyClass arrow = enemies.First(e => e is BasicEnemy);
+        Transform iceGun = enemies.First(e => e is EnemyIce).shotControl[0].transform;
+        bool IceFired() => Object.FindObjectsOfType<EnemyBullet>().Any(b => Vector3.Distance(b.transform.position, iceGun.position) < 0.5f);
         ClickPause();
         Assert.True(Gc.curGUI.pauseMenu.activeSelf);
         arrow.GetHit(1);
         Assert.Equal(arrow.maxHP, arrow.HP);
+        Play.Seconds(0.2f); // shots from before the pause have flown on
+        for (int i = 0; i < 100; i++) // longer than the ice's interval, with the ship below it
+        {
+            Play.Frames(1);
+            Assert.False(IceFired());
+        }
         ClickResume();
         arrow.GetHit(1);
         Assert.Equal(arrow.maxHP - 1, arrow.HP);
+        Play.Until(IceFired, 0.2f);
     }
 }

@@ -440,14 +440,15 @@ public class LevelTests
         StreamTo("Ghosts and rotators");
         EnemyClass wanderer = Play.Find<EnemySpawner>(s => s.enemyToSpawn == EnemyType.Arrow3).EnemySpawned[0];
         Transform wander = wanderer.GetComponentInChildren<RandomMovement>().transform;
+        wander.localPosition = new Vector3(0, 3, 0); // off the enemy's centre
         Play.Until(() => wanderer.active, 8); // its spawner reached the screen: the first move starts
         Vector3 low = Gc.borders[0].position, high = Gc.borders[1].position;
         float start = Time.time;
         Play.Until(() => Time.time - start > 5.02f, 15); // the 5 s move (scaled time) has ended
         // The move's end, in the enemy's frame as it was when the move began (not yet rotated).
         Vector3 target = wanderer.transform.position + wander.localPosition;
-        Assert.InRange(target.x, low.x, high.x);
-        Assert.InRange(target.y, low.y, high.y);
+        Assert.InRange(target.x, low.x + 2, high.x - 2);
+        Near(low.y + 25, target.y, 0.5f); // 25 above the lower border, 5 below the upper
     }
 
     [Fact]
