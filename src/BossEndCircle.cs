@@ -59,11 +59,11 @@ public class BossEndCircle : EnemyClass
 	{
 		if (newPath != null)
 		{
-			path = transform.DOLocalPath(GetWaypointsBoss(newPath.wps), speed, newPath.pathType, PathMode.Ignore, newPath.pathResolution, newPath.pathColor).SetEase(newPath.easeType).SetSpeedBased(true).SetLoops(0, LoopType.Restart).SetDelay(delay).OnComplete(asdf);
+			path = transform.DOLocalPath(GetWaypointsBoss(newPath.wps), speed, newPath.pathType, PathMode.Ignore, newPath.pathResolution, newPath.pathColor).SetEase(newPath.easeType).SetSpeedBased(true).SetLoops(0, LoopType.Restart).SetDelay(delay).OnComplete(OnPathComplete);
         }
 	}
 
-	void asdf()
+	void OnPathComplete()
     {
 		Debug.Log("aaaaa");
     }

@@ -3,21 +3,21 @@ using DG.Tweening;
 using PathologicalGames;
 
 public class CodeExplosion : ExplosionClass {
-    SpriteRenderer SpriteRenderer;
+    SpriteRenderer spriteRenderer;
 
     /// <summary>
     /// Puts the explosion on the "Game" sorting layer, order 5, above order-0 sprites there.
     /// </summary>
     private void Awake() {
-        SpriteRenderer = GetComponent<SpriteRenderer>();
-        SpriteRenderer.sortingLayerName = "Game";
-        SpriteRenderer.sortingOrder = 5;
+        spriteRenderer = GetComponent<SpriteRenderer>();
+        spriteRenderer.sortingLayerName = "Game";
+        spriteRenderer.sortingOrder = 5;
     }
 
     void OnSpawned() {
         // Starts fully transparent, then fades in over 0.3–0.6 s with an ease-in curve.
-        SpriteRenderer.DOFade(0f, 0);
-        SpriteRenderer.DOFade(1f, Random.Range(0.3f, 0.6f)).SetEase(Ease.InQuad).OnComplete(Delete);
+        spriteRenderer.DOFade(0f, 0);
+        spriteRenderer.DOFade(1f, Random.Range(0.3f, 0.6f)).SetEase(Ease.InQuad).OnComplete(Delete);
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ public class PlayerControls : MonoBehaviour
             float x = Input.GetAxis("mouse x");
             // Tilts the ship by horizontal mouse speed; only full-speed motion of at least 1 tilts
             // it.
-            Skee(x);
+            Tilt(x);
         }
         else
         if (controlDevice == ControlDevice.Touch)
@@ -104,7 +104,7 @@ public class PlayerControls : MonoBehaviour
         else
         if (controlDevice == ControlDevice.Keyboard)
         {
-            KeyboadAndJoystickControls();
+            KeyboardAndJoystickControls();
         }
         else
         if (controlDevice == ControlDevice.Gamepad)
@@ -113,7 +113,7 @@ public class PlayerControls : MonoBehaviour
         }
     }
 
-    void Skee(float x)
+    void Tilt(float x)
     {
         if(x>=1)
         {
@@ -286,13 +286,13 @@ public class PlayerControls : MonoBehaviour
 
             playerScript.DoWeapon(state);
 
-            Skee(0);
+            Tilt(0);
         }
         else
         {
             Touch touch = Input.GetTouch(0);
 
-            Skee(touch.deltaPosition.x);
+            Tilt(touch.deltaPosition.x);
 
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(touch.position), Vector2.zero, Mathf.Infinity);
 
@@ -372,7 +372,7 @@ public class PlayerControls : MonoBehaviour
         return current - lastPositionTouch;
     }
 
-    void KeyboadAndJoystickControls()
+    void KeyboardAndJoystickControls()
     {
         float x = Input.GetAxis(xAxis);
         float y = Input.GetAxis(yAxis);

@@ -6,7 +6,7 @@ using DG.Tweening;
 
 public class ScorePointSpawn : ExplosionClass
 {
-    private SpriteRenderer SpriteRenderer;
+    private SpriteRenderer spriteRenderer;
     public TrailRenderer trail;
     /// <summary>
     /// Amount passed to GameConfig.SetScore when the point reaches the box.
@@ -16,12 +16,12 @@ public class ScorePointSpawn : ExplosionClass
     void Awake()
     {
         // get spriterenderer
-        SpriteRenderer = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
 
         // Set sorting layer of trail and spriteRenderer
         trail.sortingLayerName = "Points";
         // The trail and sprite share the Points layer so they draw together.
-        SpriteRenderer.sortingLayerName = "Points";
+        spriteRenderer.sortingLayerName = "Points";
     }
 
     /// <summary>
