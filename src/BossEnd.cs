@@ -200,8 +200,7 @@ public class BossEnd : EnemyClass
         
         // Bullets pooled under the object pool are removed as well, so none are left on screen
         // when the game ends.
-        EnemyBullet[] enemyBullet2 = UbhObjectPool.Instance.GetComponentsInChildren<EnemyBullet>();
-        foreach (var enemyBullet in enemyBullet2)
+        foreach (var enemyBullet in UbhObjectPool.Instance.GetComponentsInChildren<EnemyBullet>())
         {
             if (enemyBullet)
             {

@@ -70,7 +70,7 @@ public class BuildCodeSegment : MonoBehaviour {
                     go.transform.SetLocalPosition(x, y);
                     go.name = "code: "+ chartemp.ToString();
 
-                    SpriteRenderer sr = (SpriteRenderer)go.AddComponent<SpriteRenderer>();
+                    SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
                     sr.sprite = sprite;
 
                     

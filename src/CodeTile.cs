@@ -139,8 +139,7 @@ public class CodeTile : MonoBehaviour
 
         if (t && t.transform.gameObject.GetComponent<CodeTile>())
         {
-            CodeTile tile = t.transform.gameObject.GetComponent<CodeTile>();
-            return tile;
+            return t.transform.gameObject.GetComponent<CodeTile>();
         }
 
         return null;

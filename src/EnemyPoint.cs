@@ -26,7 +26,7 @@ public class EnemyPoint : ExplosionClass
     void DoExplosion()
     {
         transform.DOScale(maxScale, time).SetEase(easeType)
-            .OnComplete(new TweenCallback(Delete));
+            .OnComplete(Delete);
     }
 
     void Delete()

@@ -70,7 +70,7 @@ public class EnemyTorret : EnemyClass
                 .SetEase(newPath.easeType)
                 .SetSpeedBased()
                 .SetLoops(99, LoopType.Yoyo)
-                .OnComplete(new TweenCallback(Despawn))
+                .OnComplete(Despawn)
                 .SetDelay(delay + randomPathTimeOffset);
         }
     }

@@ -43,7 +43,7 @@ public class IngameGUI : MonoBehaviour
 
         pauseMenu.SetActive(false);
 
-        rescuedWindow.gameObject.SetActive(false);
+        rescuedWindow.SetActive(false);
         scoreMenu.gameObject.SetActive(false);
     }
     
@@ -110,7 +110,7 @@ public class IngameGUI : MonoBehaviour
         // Killing the running punch first keeps rapid score changes from stacking scale tweens on
         // top of each other.
         scoreTween.Kill();
-        scoreTween = scoreBox.transform.DOScale(1.2f, .1f).OnComplete(delegate { BackText(); });
+        scoreTween = scoreBox.transform.DOScale(1.2f, .1f).OnComplete(BackText);
     }
 
     void BackText()
@@ -131,7 +131,7 @@ public class IngameGUI : MonoBehaviour
     
     public void ShowRescuedWindow()
     {
-        rescuedWindow.gameObject.SetActive(true);
+        rescuedWindow.SetActive(true);
 
         // The window hides itself 1.5 seconds after the last call.
         if (hideRescued != null)
@@ -142,7 +142,7 @@ public class IngameGUI : MonoBehaviour
     public IEnumerator HideRescuedWindow(float delay)
     {
         yield return new WaitForSeconds(delay);
-        rescuedWindow.gameObject.SetActive(false);
+        rescuedWindow.SetActive(false);
     }
 
     public void ShowScoreMenu(int score, int highscore, bool ending)

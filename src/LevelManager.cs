@@ -104,7 +104,7 @@ public class LevelManager : MonoBehaviour
 
         if (onSpawnPos)
         {
-            curLayout = Instantiate(nextLayout, gameConfig.layoutSpawnPos.position, Quaternion.identity) as LayoutClass;
+            curLayout = Instantiate(nextLayout, gameConfig.layoutSpawnPos.position, Quaternion.identity);
             curLayout.OnSpawn();
             curLayout.transform.SetParent(layoutGroup.transform);
         }
@@ -112,7 +112,7 @@ public class LevelManager : MonoBehaviour
         {
             // Each new chunk is attached at the end of the previous one, so curLayout must still
             // hold the last chunk spawned.
-            curLayout = Instantiate(nextLayout, curLayout.endPosition.position, Quaternion.identity) as LayoutClass;
+            curLayout = Instantiate(nextLayout, curLayout.endPosition.position, Quaternion.identity);
             curLayout.OnSpawn();
             curLayout.transform.SetParent(layoutGroup.transform);
         }
@@ -129,9 +129,9 @@ public class LevelManager : MonoBehaviour
     public void SpawnBackground(Transform spawnPos)
     {
         GameObject go = listOfBackgrounds[Random.Range(0, listOfBackgrounds.Length)];
-        curBackground = Instantiate(go, spawnPos.position, Quaternion.identity) as GameObject;
+        curBackground = Instantiate(go, spawnPos.position, Quaternion.identity);
         curBackground.transform.SetParent(layoutGroup.transform);
-        curBackground.gameObject.layer = LayerMask.NameToLayer("BG");
+        curBackground.layer = LayerMask.NameToLayer("BG");
     }
 
     public void GetNextList()
@@ -140,7 +140,7 @@ public class LevelManager : MonoBehaviour
         {
             if (curList)
                 Destroy(curList.gameObject);
-            curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity) as LayoutListClass;
+            curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity);
             curList.transform.SetParent(listGroup);
             curListNr++;
         }
@@ -151,7 +151,7 @@ public class LevelManager : MonoBehaviour
                 // Endless mode wraps back to the first list, so the next call loads list 1.
                 curListNr = 0;
                 Destroy(curList.gameObject);
-                curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity) as LayoutListClass;
+                curList = Instantiate(listOfLists[curListNr], transform.position, Quaternion.identity);
                 curList.transform.SetParent(listGroup);
                 curListNr++;
                 return;

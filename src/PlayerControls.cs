@@ -76,7 +76,7 @@ public class PlayerControls : MonoBehaviour
         // Waits half a second so the ship's spawn position is settled before it becomes the
         // movement target.
         yield return new WaitForSeconds(.5f);
-        movingPosition = (Vector2)transform.position;
+        movingPosition = transform.position;
         ready = true;
         yield break;
     }

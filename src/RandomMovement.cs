@@ -29,7 +29,7 @@ public class RandomMovement : MovementBehaviourClass
         target = CheckBorders(target);
 
         // Do movement
-        transform.DOLocalMove(transform.parent.InverseTransformPoint(target), 5, false).OnComplete(new TweenCallback(Reset));
+        transform.DOLocalMove(transform.parent.InverseTransformPoint(target), 5, false).OnComplete(Reset);
 
         moving = true;
     }

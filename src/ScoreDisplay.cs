@@ -16,7 +16,7 @@ public class ScoreDisplay : ExplosionClass
         text.text = score;
 
         transform.DOMoveY(2f, 0.5f).SetRelative(true)
-            .OnComplete(new TweenCallback(DoDespawn));
+            .OnComplete(DoDespawn);
     }
 
     void DoDespawn()

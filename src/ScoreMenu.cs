@@ -48,7 +48,7 @@ public class ScoreMenu : MonoBehaviour
         if (ending)
         {
             FinishedText.SetActive(true);
-            FinishedText.gameObject.transform.DOMoveY(-.5f, .25f).From(true).SetEase(Ease.OutBack).SetRelative(true);
+            FinishedText.transform.DOMoveY(-.5f, .25f).From(true).SetEase(Ease.OutBack).SetRelative(true);
         }
     }
 

@@ -90,7 +90,7 @@ public class ScorePointSpawn : ExplosionClass
 
         // Curves through the control point to the box in 0.75 to 1.5 s, slows at the end and faces
         // along the path.
-        transform.DOLocalPath(path, UnityEngine.Random.Range(0.75f, 1.5f), PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(0.01f).SetEase(Ease.OutCubic).OnComplete(new TweenCallback(SetPoint)).Play();
+        transform.DOLocalPath(path, UnityEngine.Random.Range(0.75f, 1.5f), PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(0.01f).SetEase(Ease.OutCubic).OnComplete(SetPoint).Play();
     }
 
     /// <summary>
