@@ -49,7 +49,7 @@ public class GlitchPoint : MonoBehaviour
         spriteRenderer.DOFade(1f, 0f);
         bgSprite.DOFade(1f, 0f);
 
-        rb.velocity = new Vector2(0, 0);
+        rb.velocity = Vector2.zero;
         rotation = Random.Range(-60, -30);
         rb.DORotate(1200, 10);
         direction = new Vector2(Random.Range(-1f, 1f), Random.Range(-0.3f, 1f));

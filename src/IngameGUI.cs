@@ -54,9 +54,8 @@ public class IngameGUI : MonoBehaviour
         bossCounter.gameObject.SetActive(true);
 
         bossCounter.SetLocalScaleX(0);
-        // The 24 here matches the maxScale default, so a full bar equals a percentage of 1 in
-        // AdjustBossCounter.
-        bossCounter.DOScaleX(24f, 1.5f).SetEase(Ease.OutCubic);
+        // A full bar is maxScale wide, a percentage of 1 in AdjustBossCounter.
+        bossCounter.DOScaleX(maxScale, 1.5f).SetEase(Ease.OutCubic);
         // Stops any low-health blink left over from an earlier boss before the bar fades back in.
         blink.Kill();
 

@@ -214,7 +214,7 @@ public class Player : MonoBehaviour
         {
             CodeTile code = hit.gameObject.GetComponent<CodeTile>();
 
-            if (code.colorType != 0)
+            if (code.colorType != ColorType.White)
             {
                 code.StartCoroutine(code.DeleteAsCode());
             }

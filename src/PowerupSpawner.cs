@@ -26,14 +26,14 @@ public class PowerupSpawner : MonoBehaviour
     {
         PowerupClass newPowerup = LevelManager.instance.GetWeaponPowerup();
         // Parented to the spawner so the pickup moves with it.
-        newPowerup = Instantiate(newPowerup, transform.position + new Vector3(0, 0, 0), Quaternion.identity, transform);
+        newPowerup = Instantiate(newPowerup, transform.position, Quaternion.identity, transform);
     }
 
     private void SpawnFile()
     {
         // The cast yields null if the level's file prefab is not a FilePowerup, and the next line
         // then throws.
-        FilePowerup newFilePowerup = Instantiate(LevelManager.instance.filePowerup, transform.position + new Vector3(0, 0, 0), Quaternion.identity, transform) as FilePowerup;
+        FilePowerup newFilePowerup = Instantiate(LevelManager.instance.filePowerup, transform.position, Quaternion.identity, transform) as FilePowerup;
         newFilePowerup.fileNr = fileNr;
     }
 }
