@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The desktop jobs D1..D10 of JOBS.md and the rules they rest on, played from scene 0.</summary>
+/// <summary>The desktop as a user works it (icons, windows, settings, the crash, files, clock, exit) and the rules it rests on, played from scene 0.</summary>
 public class DesktopTests
 {
     static GameObject SettingsWindow => Play.Find<SettingsIcon>().settingsWindow;
@@ -30,7 +30,7 @@ public class DesktopTests
     static void Near(Vector3 want, Vector3 got) => Assert.True(Vector3.Distance(want, got) < 0.01f, "expected " + want + ", got " + got);
 
     [Fact]
-    public void D1_IconsOpenWindows()
+    public void IconsOpenWindows()
     {
         Play.Desktop();
         var w = Play.Find<OpenWindowIcon>();
@@ -48,7 +48,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D2_DragAndDropIcons()
+    public void DragAndDropIcons()
     {
         Play.Desktop();
         var icon = Play.Find<OpenWindowIcon>();
@@ -72,7 +72,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D3_StartGameFromIcon_CloseReturnsToDesktop()
+    public void StartGameFromIcon_CloseReturnsToDesktop()
     {
         Play.Game();
         GameObject desktop = GlobalConfig.instance.desktop;
@@ -99,7 +99,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D4_Palettes()
+    public void Palettes()
     {
         Play.Desktop();
         ColorManager cm = ColorManager.instance;
@@ -131,7 +131,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D5_EffectsSettings()
+    public void EffectsSettings()
     {
         Play.Desktop();
         OpenSettings();
@@ -152,7 +152,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D6_MusicButton()
+    public void MusicButton()
     {
         Play.Desktop();
         OpenSettings();
@@ -176,7 +176,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D7_FakeCrash_BlueScreen_Reboot()
+    public void FakeCrash_BlueScreen_Reboot()
     {
         Play.Desktop();
         GlobalConfig before = GlobalConfig.instance;
@@ -200,7 +200,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D8_RescuedFiles_ShownOnDesktop_NotSpawnedAgain_Reset()
+    public void RescuedFiles_ShownOnDesktop_NotSpawnedAgain_Reset()
     {
         Play.Game();
         GameObject shown = DesktopConfig.instance.rescuedFiles[0];
@@ -228,7 +228,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D9_ClockShowsDateAndTime()
+    public void ClockShowsDateAndTime()
     {
         Play.Desktop();
         string text = Play.Find<TimeScript>().GetComponent<TextMesh>().text;
@@ -236,7 +236,7 @@ public class DesktopTests
     }
 
     [Fact]
-    public void D10_ExitIconQuits()
+    public void ExitIconQuits()
     {
         Play.Desktop();
         Assert.False(Engine.QuitRequested);
@@ -274,7 +274,7 @@ public class DesktopTests
     {
         Play.Desktop();
         Play.DoubleClick(Play.Find<ReadmeIcon>().gameObject);
-        // Every icon class but the crash icon and the window icon (D2), one game icon.
+        // Every icon class but the crash icon and the window icon (DragAndDropIcons drags them), one game icon.
         IconClass[] icons = Object.FindObjectsOfType<IconClass>()
             .Where(i => !(i is CrashAusloeserIcon || i is OpenWindowIcon || i is GlitchskierIcon g && g.endless)).ToArray();
         for (int n = 0; n < icons.Length; n++)

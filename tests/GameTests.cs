@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The game module's jobs G1..G8 of JOBS.md, each started from scene 0 as a user starts it, then the rules they rest on.
+/// The game module from the tutorial to enemy combat, each started from scene 0 as a user starts it, then the rules it rests on.
 /// </summary>
 public class GameTests
 {
@@ -70,7 +70,7 @@ public class GameTests
     // ---- the jobs ----
 
     [Fact]
-    public void G1_TutorialStartsTheRun()
+    public void TutorialStartsTheRun()
     {
         Play.Desktop();
         Play.DoubleClick(Play.Find<GlitchskierIcon>(i => !i.endless).gameObject);
@@ -96,7 +96,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_LevelStreamsLayoutsListByList()
+    public void LevelStreamsLayoutsListByList()
     {
         Play.Game();
         Cheat();
@@ -124,7 +124,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_ShipFollowsTheMouseWithinTheBorders()
+    public void ShipFollowsTheMouseWithinTheBorders()
     {
         Play.Game();
         WaitUntilShipReady();
@@ -149,7 +149,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_FireInputDrivesTheBaseAndTheSlotWeapons()
+    public void FireInputDrivesTheBaseAndTheSlotWeapons()
     {
         Play.Game();
         WaitUntilShipReady();
@@ -168,7 +168,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_WeaponPowerupsComeInShuffledOrderAndFillTwoSlots()
+    public void WeaponPowerupsComeInShuffledOrderAndFillTwoSlots()
     {
         Play.Game();
         Cheat(); // the ship flies through the intro's tiles to its first pickup
@@ -192,7 +192,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_PlayerHitCostsAWeaponInSlowMotionThenEndsTheRun()
+    public void PlayerHitCostsAWeaponInSlowMotionThenEndsTheRun()
     {
         Play.Game();
         Play.Find<WeaponPowerup>().DoPowerup();
@@ -217,7 +217,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_SpawnersTakeEnemiesFromThePoolAndWakeOnTheirZone()
+    public void SpawnersTakeEnemiesFromThePoolAndWakeOnTheirZone()
     {
         Play.Game();
         Cheat();
@@ -244,7 +244,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_EnemiesLoseHPAndDieWithEffectsBackIntoThePool()
+    public void EnemiesLoseHPAndDieWithEffectsBackIntoThePool()
     {
         List<EnemyClass> enemies = OneEnemyOfEachClass().Where(e => !(e is EnemyGhost)).ToList();
         var once = (BasicEnemy)EnemyManager.instance.curEnemiesInGame.First(e => e is BasicEnemy && !enemies.Contains(e));

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Game jobs G9..G15 of JOBS.md and the rules they rest on, played on the example's scene.</summary>
+/// <summary>Bosses, code tiles, score, pause, file pickups, effects and movement behaviours, and the rules they rest on, played on the example's scene.</summary>
 public class LevelTests
 {
     static GameConfig Gc => GameConfig.instance;
@@ -58,7 +58,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G9_BossesFightAndDie()
+    public void BossesFightAndDie()
     {
         BossArrow boss = ArrowBoss();
         Transform bar = Gc.curGUI.bossCounter;
@@ -159,7 +159,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G10_CodeTilesSpreadFadeInBreakAndHurt()
+    public void CodeTilesSpreadFadeInBreakAndHurt()
     {
         Play.Game();
         CodeTile[] tiles = IntroTiles();
@@ -265,7 +265,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G11_PointsAddToTheScore_AndTheScoreMenuShowsIt()
+    public void PointsAddToTheScore_AndTheScoreMenuShowsIt()
     {
         Play.Game();
         Transform box = Gc.curGUI.scoreBox;
@@ -316,7 +316,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G12_PauseStopsTheRun_ResumeContinues_RestartGivesAFreshRunInTheSameMode()
+    public void PauseStopsTheRun_ResumeContinues_RestartGivesAFreshRunInTheSameMode()
     {
         Play.Game(endless: true);
         Play.Seconds(0.5f);
@@ -361,7 +361,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G13_FilePowerupRescuesItsFile()
+    public void FilePowerupRescuesItsFile()
     {
         Play.Game();
         GlobalConfig.instance.cheat = true; // nothing on the way ends the run
@@ -382,7 +382,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G14_PlayerHitGlitchesShakesSoundsAndExplodes()
+    public void PlayerHitGlitchesShakesSoundsAndExplodes()
     {
         Play.Game();
         Transform cam = Gc.gameCamera.transform;
@@ -418,7 +418,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void G15_EnemiesFollowThePlayerAndRotate_WithoutAPathTheyStay()
+    public void EnemiesFollowThePlayerAndRotate_WithoutAPathTheyStay()
     {
         Play.Game();
         StreamTo("Ghosts and rotators");

@@ -6,11 +6,10 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The mends of the first commit's files (GAPS.md) and the list rules they sit in, each through the scene's own
-/// objects and the scripts' public members. The job tests cover M2 (G15), M10 and M11 (LevelTests' code tile and end
-/// boss tests) and M12 (G7).
+/// Rules of the level's pieces (red tiles on the ship, objects kept across a scene load, the death wall, the lists and
+/// the powerup order, block sprites, living dots), each through the scene's own objects and the scripts' public members.
 /// </summary>
-public class MendTests
+public class RuleTests
 {
     static Player PlayerOf() => GameConfig.instance.player;
 
@@ -22,7 +21,7 @@ public class MendTests
         .First(t => t.transform.parent.name.StartsWith("Intro") && t.transform.localPosition == new Vector3(x, y, 0));
 
     [Fact]
-    public void M1_RedTileTouchingPlayerIsDeletedAsCode()
+    public void RedTileTouchingPlayerIsDeletedAsCode()
     {
         Play.Game();
         Player player = PlayerOf();
@@ -47,7 +46,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M3_DontDestroyOnLoadKeepsItsObjectAcrossSceneLoad()
+    public void DontDestroyOnLoadKeepsItsObjectAcrossSceneLoad()
     {
         Play.Desktop();
         var keeper = new GameObject("Keeper");
@@ -61,7 +60,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M4_DeathWallFollowsItsCurveInScaledTime()
+    public void DeathWallFollowsItsCurveInScaledTime()
     {
         Play.Game();
         GlobalConfig.instance.cheat = true; // a hit would end the slow motion
@@ -75,12 +74,12 @@ public class MendTests
     }
 
     [Fact]
-    public void M5_M6_EndlessListsWrapInOrderAndEveryPowerupComesOnceARound()
+    public void EndlessListsWrapInOrderAndEveryPowerupComesOnceARound()
     {
         Play.Game(endless: true);
         LevelManager lm = LevelManager.instance;
 
-        // M6: the intro's weapon spawner took the first pickup; a round hands out the shuffled order, each
+        // The intro's weapon spawner took the first pickup; a round hands out the shuffled order, each
         // entry once, and the next round all of them again.
         int Nr(PowerupClass p) => ((WeaponPowerup)p).weaponNr;
         List<int> order = lm.weaponsPowerupOrder.Select(Nr).ToList();
@@ -89,7 +88,7 @@ public class MendTests
         Assert.Equal(order, handed.Take(order.Count));
         Assert.Equal(order.OrderBy(n => n), handed.Skip(order.Count).OrderBy(n => n));
 
-        // M5: list 0 is playing; the next lists are 1, 0, 1, 0, 1.
+        // List 0 is playing; the next lists are 1, 0, 1, 0, 1.
         int ListNr() => lm.listOfLists.FindIndex(l => l.Loop == lm.curList.Loop);
         Assert.Equal(0, ListNr());
         var lists = new List<int>();
@@ -103,7 +102,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M7_ListHandsOutFirstBodyFromEntry0LastThenNull()
+    public void ListHandsOutFirstBodyFromEntry0LastThenNull()
     {
         Play.Game();
         LevelManager lm = LevelManager.instance;
@@ -120,7 +119,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M8_BlockTilesAndWhiteTilesUseEveryBlockSprite()
+    public void BlockTilesAndWhiteTilesUseEveryBlockSprite()
     {
         Play.Game();
         Sprite lastSprite = SpawnManager.instance.blockTiles.Last();
@@ -140,7 +139,7 @@ public class MendTests
     }
 
     [Fact]
-    public void M9_LivingDotsStepEitherWay()
+    public void LivingDotsStepEitherWay()
     {
         Play.Game();
         LivingDot dot = Object.FindObjectsOfType<LivingDot>().First();
